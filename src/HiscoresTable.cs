@@ -1,0 +1,245 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+using UnityScript.Lang;
+
+/// <summary>
+/// Shows score rows as children of this panel. Only one score request is kept in flight, and pages
+/// hold 25 rows.
+/// </summary>
+[Serializable]
+public class HiscoresTable : MonoBehaviour
+{
+    /// <summary>
+    /// Row n sits at firstRowOffset - n * rowOffset: 80, 18, -44 and so on.
+    /// </summary>
+    public float rowOffset = 62f;
+
+    public float firstRowOffset = 80f;
+
+    public Transform scoreRowPrefab;
+
+    public Transform loadingIndicator;
+
+    private bool loadingScore;
+
+    private int rowsCount;
+
+    private string currentScoresWhen;
+
+    public UIButton buttonDaily;
+
+    public UIButton buttonWeekly;
+
+    public UIButton buttonAllTime;
+
+    public UIButton next25Button;
+
+    public UIButton prev25Button;
+
+    public UIButton gcButton;
+
+    private int currentPage;
+
+    private int scoresPerPage = 25;
+
+    /// <summary>
+    /// Opens on all-time world scores, page 0.
+    /// </summary>
+    public new void Start()
+    {
+        AdUnionInstance.instance.HideBanner();
+        FadeInOut.instance.FadeOut(0.5f);
+        this.SetScoresAllTime();
+        this.LoadWorldScores();
+    }
+
+    /// <summary>
+    /// The active filter's button is disabled so it reads as selected.
+    /// </summary>
+    public void SetScoresAllTime()
+    {
+        this.currentScoresWhen = ScoreManager.SCORE_WHEN_ALLTIME;
+        this.buttonAllTime.isEnabled = false;
+        this.buttonWeekly.isEnabled = true;
+        this.buttonDaily.isEnabled = true;
+    }
+
+    public void SetScoresWeekly()
+    {
+        this.currentScoresWhen = ScoreManager.SCORE_WHEN_WEEKLY;
+        this.buttonAllTime.isEnabled = true;
+        this.buttonWeekly.isEnabled = false;
+        this.buttonDaily.isEnabled = true;
+    }
+
+    public void SetScoresDaily()
+    {
+        this.currentScoresWhen = ScoreManager.SCORE_WHEN_DAILY;
+        this.buttonAllTime.isEnabled = true;
+        this.buttonWeekly.isEnabled = true;
+        this.buttonDaily.isEnabled = false;
+    }
+
+    public void ResetToFirstPage()
+    {
+        this.currentPage = 0;
+    }
+
+    /// <summary>
+    /// No upper bound. A page past the end just shows no rows.
+    /// </summary>
+    public void NextPage()
+    {
+        this.currentPage++;
+    }
+
+    public void PrevPage()
+    {
+        if (this.currentPage == 0)
+        {
+            return;
+        }
+        this.currentPage--;
+    }
+
+    /// <summary>
+    /// _interval is in seconds and the largest whole unit is used: 45 gives "few seconds ago", 90
+    /// gives "1 min ago", 7200 gives "2 hours ago", 90000 gives "1 day ago". Zero or negative gives
+    /// an empty string.
+    /// </summary>
+    public static string GetTimeString(int _interval)
+    {
+        string result = "few seconds ago";
+        string text = " min ago";
+        string text2 = " hour ago";
+        string text3 = " hours ago";
+        string text4 = " day ago";
+        string text5 = " days ago";
+        string result2;
+        if ((float)_interval > 0f)
+        {
+            int num = (int)((float)_interval / 86400f);
+            int num2 = (int)((float)_interval / 3600f);
+            int num3 = (int)((float)_interval / 60f);
+            result2 = ((num == 0) ? ((num2 == 0) ? ((num3 != 0) ? (num3 + text) : result) : ((num2 == 1) ? (num2 + text2) : (num2 + text3))) : ((num == 1) ? (num + text4) : (num + text5)));
+        }
+        else
+        {
+            result2 = string.Empty;
+        }
+        return result2;
+    }
+
+    public void Update()
+    {
+    }
+
+    /// <summary>
+    /// Cancels any pending request so no reply arrives after the table is gone.
+    /// </summary>
+    public void OnDestroy()
+    {
+        ScoreManager.CancelScoreRequest();
+    }
+
+    /// <summary>
+    /// A null list still clears the loading state.
+    /// </summary>
+    public void ScoresRecieved(UnityScript.Lang.Array _scores)
+    {
+        if (_scores != null)
+        {
+            IEnumerator enumerator = _scores.GetEnumerator();
+            while (enumerator.MoveNext())
+            {
+                ScoreInfo scoreInfo = (ScoreInfo)enumerator.Current;
+                Transform transform = (Transform)UnityEngine.Object.Instantiate(this.scoreRowPrefab, Vector3.zero, Quaternion.identity);
+                transform.parent = base.transform;
+                transform.localPosition = new Vector3(0f, this.firstRowOffset - (float)this.rowsCount * this.rowOffset, 0f);
+                HiscoreRow hiscoreRow = (HiscoreRow)transform.GetComponent(typeof(HiscoreRow));
+                // The rank carries on across pages: on page index 1, row 0 shows 26.
+                hiscoreRow.rankLabel.text = string.Empty + (this.currentPage * this.scoresPerPage + this.rowsCount + 1);
+                hiscoreRow.nickLabel.text = scoreInfo.nickname;
+                hiscoreRow.scoreLabel.text = string.Empty + scoreInfo.score;
+                // The age comes from the entry's own two timestamps, not the device clock.
+                hiscoreRow.timeLabel.text = HiscoresTable.GetTimeString(scoreInfo.timeNow - scoreInfo.time);
+                this.rowsCount++;
+            }
+        }
+        this.loadingScore = false;
+        this.loadingIndicator.gameObject.SetActiveRecursively(false);
+        ((UIDraggablePanel)this.transform.GetComponent(typeof(UIDraggablePanel))).ResetPosition();
+    }
+
+    public void ClearTable()
+    {
+        // Rows are found by tag, so the row prefab must carry the "HiscoreRow" tag. Destroy takes
+        // effect at the end of the frame.
+        GameObject[] array = GameObject.FindGameObjectsWithTag("HiscoreRow");
+        GameObject[] array2 = array;
+        for (int i = 0; i < array2.Length; i++)
+        {
+            GameObject obj = array2[i];
+            UnityEngine.Object.Destroy(obj);
+        }
+        // Resets the count so the next rows start again at firstRowOffset.
+        this.rowsCount = 0;
+        ((UIDraggablePanel)this.transform.GetComponent(typeof(UIDraggablePanel))).ResetPosition();
+    }
+
+    public void LoadLocalScores()
+    {
+        // Cancels the earlier request so its reply cannot add rows to the new list.
+        if (this.loadingScore)
+        {
+            ScoreManager.CancelScoreRequest();
+        }
+        this.loadingScore = true;
+        this.loadingIndicator.gameObject.SetActiveRecursively(true);
+        this.ClearTable();
+        ScoreManager.GetLocalScores(ScoreManager.DEFAULT_SCORE_CATEGORY, this.ScoresRecieved);
+        // Local scores have no filters or paging, so those buttons are hidden.
+        this.buttonDaily.gameObject.SetActiveRecursively(false);
+        this.buttonWeekly.gameObject.SetActiveRecursively(false);
+        this.buttonAllTime.gameObject.SetActiveRecursively(false);
+        this.next25Button.gameObject.SetActiveRecursively(false);
+        this.prev25Button.gameObject.SetActiveRecursively(false);
+    }
+
+    public void LoadWorldScores()
+    {
+        if (this.loadingScore)
+        {
+            ScoreManager.CancelScoreRequest();
+        }
+        this.loadingScore = true;
+        this.loadingIndicator.gameObject.SetActiveRecursively(true);
+        this.ClearTable();
+        // Reads currentPage and currentScoresWhen, so callers set both before calling.
+        ScoreManager.GetScores(this.currentPage, this.scoresPerPage, ScoreManager.DEFAULT_SCORE_CATEGORY, this.currentScoresWhen, this.ScoresRecieved);
+        this.buttonDaily.gameObject.SetActiveRecursively(true);
+        this.buttonWeekly.gameObject.SetActiveRecursively(true);
+        this.buttonAllTime.gameObject.SetActiveRecursively(true);
+        this.next25Button.gameObject.SetActiveRecursively(true);
+        this.prev25Button.gameObject.SetActiveRecursively(true);
+    }
+
+    public void LoadFriendsScores()
+    {
+        if (this.loadingScore)
+        {
+            ScoreManager.CancelScoreRequest();
+        }
+        this.loadingScore = true;
+        this.loadingIndicator.gameObject.SetActiveRecursively(true);
+        this.ClearTable();
+        FacebookiOSManager.GetScoreForUserAndFriends(this.ScoresRecieved);
+        this.buttonDaily.gameObject.SetActiveRecursively(false);
+        this.buttonWeekly.gameObject.SetActiveRecursively(false);
+        this.buttonAllTime.gameObject.SetActiveRecursively(false);
+        this.next25Button.gameObject.SetActiveRecursively(false);
+        this.prev25Button.gameObject.SetActiveRecursively(false);
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+[System.Serializable]
+public class InGameShopUpgrades : MonoBehaviour
+{
+
+	public InGameShopMenu shopMenu;
+	
+	public virtual void ButtonUp ()
+	{
+		shopMenu.DisplayUpgrades();
+	}
+	
+	public virtual void Main ()
+	{
+	}
+	
+}
