@@ -44,7 +44,7 @@ public class FacebookiOSManager : MonoBehaviour
 	[NonSerialized]
 	private static bool showGui;
 	
-	private class ScoresCallback : ICallable
+	public class ScoresCallback : ICallable
 	{
 		private Action<UnityScript.Lang.Array> handler;
 		

@@ -274,7 +274,7 @@ public class GameOverMenu : MonoBehaviour
 		loadingScore = true;
 		loadingIndicator.gameObject.SetActiveRecursively(true);
 		ClearTable();
-		ScoreManager.GetScores(0, 5, ScoreManager.DEFAULT_SCORE_CATEGORY, ScoreManager.SCORE_WHEN_DAILY, ScoresRecieved);
+		ScoreManager.GetScores(0, 5, ScoreManager.DEFAULT_SCORE_CATEGORY, ScoreManager.SCORE_WHEN_DAILY, new FacebookiOSManager.ScoresCallback(ScoresRecieved));
 		topDailyButton.isSelected = true;
 		topFriendsButton.isSelected = false;
 	}
@@ -287,7 +287,7 @@ public class GameOverMenu : MonoBehaviour
 		loadingScore = true;
 		loadingIndicator.gameObject.SetActiveRecursively(true);
 		ClearTable();
-		FacebookiOSManager.GetScoreForUserAndFriends (ScoresRecieved);
+		FacebookiOSManager.GetScoreForUserAndFriends (new FacebookiOSManager.ScoresCallback(ScoresRecieved));
 		topDailyButton.isSelected = false;
 		topFriendsButton.isSelected = true;
 	}

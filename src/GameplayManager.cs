@@ -460,7 +460,7 @@ public class GameplayManager : MonoBehaviour
 	/// </summary>
 	public virtual void  RefreshWorldHighScore (){
 		ScoreManager.CancelScoreRequest();
-		ScoreManager.GetScores(0, 1, ScoreManager.DEFAULT_SCORE_CATEGORY, ScoreManager.SCORE_WHEN_ALLTIME, ScoresRecieved);
+		ScoreManager.GetScores(0, 1, ScoreManager.DEFAULT_SCORE_CATEGORY, ScoreManager.SCORE_WHEN_ALLTIME, new FacebookiOSManager.ScoresCallback(ScoresRecieved));
 	}
 	
 	/// <summary>

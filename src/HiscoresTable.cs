@@ -199,7 +199,7 @@ public class HiscoresTable : MonoBehaviour
         this.loadingScore = true;
         this.loadingIndicator.gameObject.SetActiveRecursively(true);
         this.ClearTable();
-        ScoreManager.GetLocalScores(ScoreManager.DEFAULT_SCORE_CATEGORY, this.ScoresRecieved);
+        ScoreManager.GetLocalScores(ScoreManager.DEFAULT_SCORE_CATEGORY, new FacebookiOSManager.ScoresCallback(this.ScoresRecieved));
         // Local scores have no filters or paging, so those buttons are hidden.
         this.buttonDaily.gameObject.SetActiveRecursively(false);
         this.buttonWeekly.gameObject.SetActiveRecursively(false);
@@ -218,7 +218,7 @@ public class HiscoresTable : MonoBehaviour
         this.loadingIndicator.gameObject.SetActiveRecursively(true);
         this.ClearTable();
         // Reads currentPage and currentScoresWhen, so callers set both before calling.
-        ScoreManager.GetScores(this.currentPage, this.scoresPerPage, ScoreManager.DEFAULT_SCORE_CATEGORY, this.currentScoresWhen, this.ScoresRecieved);
+        ScoreManager.GetScores(this.currentPage, this.scoresPerPage, ScoreManager.DEFAULT_SCORE_CATEGORY, this.currentScoresWhen, new FacebookiOSManager.ScoresCallback(this.ScoresRecieved));
         this.buttonDaily.gameObject.SetActiveRecursively(true);
         this.buttonWeekly.gameObject.SetActiveRecursively(true);
         this.buttonAllTime.gameObject.SetActiveRecursively(true);
@@ -235,7 +235,7 @@ public class HiscoresTable : MonoBehaviour
         this.loadingScore = true;
         this.loadingIndicator.gameObject.SetActiveRecursively(true);
         this.ClearTable();
-        FacebookiOSManager.GetScoreForUserAndFriends(this.ScoresRecieved);
+        FacebookiOSManager.GetScoreForUserAndFriends(new FacebookiOSManager.ScoresCallback(this.ScoresRecieved));
         this.buttonDaily.gameObject.SetActiveRecursively(false);
         this.buttonWeekly.gameObject.SetActiveRecursively(false);
         this.buttonAllTime.gameObject.SetActiveRecursively(false);

@@ -130,16 +130,16 @@ public class ObjectSpawner : MonoBehaviour {
     /// </summary>
     public virtual void doTest(float _height, int _count)
     {
-        int[] yks = new int[18];
+        int[] yks = new int[(int)ESpawnType.ST_NONE + 1];
 
         for (int i = 0; i < _count; ++i)
         {
             ESpawnType type = spawnObject(_height);
-            // The index relies on ESpawnType having values 0..17, including ST_NONE.
+            // The index relies on ESpawnType having values 0..17 for the columns, then ST_NONE.
             yks[(int)type]++;
         }
 
-		for (int i = 0; i < 18; ++i)
+		for (int i = 0; i < yks.Length; ++i)
             Debug.Log(i + ". count " + yks[i]);
     }
 
