@@ -322,10 +322,8 @@ public class AchievementsManager : MonoBehaviour {
 	/// </summary>
 	static public System.Collections.IEnumerator _GetFBUserAchievements(Boo.Lang.ICallable _callback)
 	{
-		// These locals hide the static userId, so both query values are always null here and go
-		// into the query as empty strings.
-		string userId = null;
-		string userAccessToken = null;
+		string userId = FacebookiOSManager.GetUserId();
+		string userAccessToken = FacebookiOSManager.GetUserAccessToken();
 		//queries the server with the user id and their access token
 		string url = Config.fbScriptsServerUrl + "fb_get_user_achievements.php?" + "userid="+userId + "&user_access_token="+userAccessToken;
 		var www = new WWW (url);
@@ -358,8 +356,8 @@ public class AchievementsManager : MonoBehaviour {
 	/// </summary>
 static public System.Collections.IEnumerator _PostFBAchievement(string _achievementUrl)
 {
-	string fbuserId = null;
-	string userAccessToken = null;
+	string fbuserId = FacebookiOSManager.GetUserId();
+	string userAccessToken = FacebookiOSManager.GetUserAccessToken();
 	string url = Config.fbScriptsServerUrl + "fb_post_achievement.php?" +
 			"achievement=" + _achievementUrl + 
 			"&userid=" + fbuserId + 

@@ -65,9 +65,8 @@ public class Ameba : MonoBehaviour
         if (mWanderTheta > 360)
             mWanderTheta -= 360;
 
-        // The int Random.Range excludes its max, so this always yields 0 and mMoveSign is always
-        // -1.
-        mMoveSign = (Random.Range(0,1) == 1 ? 1 : -1);
+        // The int Random.Range excludes its max, so 0 or 1 picks the sign at random.
+        mMoveSign = (Random.Range(0,2) == 1 ? 1 : -1);
 
         // With a zero velocity, normalized gives zero and the target collapses onto the current
         // position plus the offset.

@@ -196,8 +196,8 @@ public class FacebookiOSManager : MonoBehaviour
 			userId = staticHaystack["id"].ToString();
 			userName = staticHaystack["name"].ToString();
 			userData = userId + " " + userName;
-			GetScoreForUser(new ScoresCallback(GetUserScoreComplete));
 			recievedUserData = true;
+			GetScoreForUser(new ScoresCallback(GetUserScoreComplete));
 		}
 	}
 	

@@ -80,7 +80,7 @@ public class FadeInOut : MonoBehaviour
         {
             value -= Time.deltaTime / _time;
             this.fadeMat.color = new Color(this.fadeMat.color.r, this.fadeMat.color.g, this.fadeMat.color.b, value);
-            if (value >= 1f)
+            if (value <= 0f)
             {
                 this.myTransform.renderer.enabled = false;
             }

@@ -36,6 +36,8 @@ public class GameOverMenu : MonoBehaviour
 	private int mBonusScore = 0;
 	private int mBonusStep = 0;
 	private int mBaseScore = 0;
+	private int mLastRecord = 0;
+	private int mLastWorldHighScore = -1;
 	
 	private bool mCountingFinished = false;
 	private float bonusFadeTime = 0; 
@@ -92,14 +94,13 @@ public class GameOverMenu : MonoBehaviour
 				// Only one clip plays: the world record has priority, then the personal best, then
 				// a motivator.
 				bool soundPlayed = true;
-				if (GameplayManager.instance.worldHighScore != -1 && mBaseScore > GameplayManager.instance.worldHighScore)
+				if (mLastWorldHighScore != -1 && mBaseScore > mLastWorldHighScore)
 				{
 					MusicManager.instance.PlayClip(newRecordScoreClip);
 					soundPlayed = false;
 				}
 				
-				int lastHeight = SaveManager.GetInt(SaveManager.KEY_TOP_HEIGHT_STAT, 0);
-				if (soundPlayed && mBaseScore > lastHeight)
+				if (soundPlayed && mBaseScore > mLastRecord)
 				{
 					MusicManager.instance.PlayClip(newHighScoreClip);
 					soundPlayed = false;
@@ -154,6 +155,8 @@ public class GameOverMenu : MonoBehaviour
 		
 		// The record is read before the new total is saved, so the label shows the previous best.
 		int record = SaveManager.GetInt(SaveManager.KEY_TOP_HEIGHT_STAT, 0);
+		mLastRecord = record;
+		mLastWorldHighScore = GameplayManager.instance.worldHighScore;
 		
 		if (record < totalScore)
 			SaveManager.SetInt(SaveManager.KEY_TOP_HEIGHT_STAT, totalScore);

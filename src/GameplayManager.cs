@@ -135,8 +135,8 @@ public class GameplayManager : MonoBehaviour
 	    
 	    if (jumper.IsActive() == false) 
 	    {
-			// In this branch mIsHittedGUI is read without a refresh here, so it holds whatever
-			// value was last set.
+			// CheckIsGUI refreshes mIsHittedGUI first, so a tap on a HUD button does not start the jump.
+			GUIMgr.instance.CheckIsGUI();
 			if (!GUIMgr.instance.mIsHittedGUI)
 			{
 	        if (Input.GetMouseButtonDown(0) || Input.GetKeyDown("space")) {
@@ -421,7 +421,7 @@ public class GameplayManager : MonoBehaviour
 		if ( SaveManager.GetInt( SaveManager.KEY_POWERUP_LEVEL_STAT_PREFIX + PickupablesFactory.PO_SPRING, 0) >= 5)
 			instance.CheckSingleMission("mission_5springs", 100);
 		
-		if ( SaveManager.GetInt( SaveManager.KEY_POWERUP_LEVEL_STAT_PREFIX + PickupablesFactory.PO_CHILI, 0) >= 5)
+		if ( SaveManager.GetInt( SaveManager.KEY_POWERUP_LEVEL_STAT_PREFIX + PickupablesFactory.PO_CHILI, 0) >= 2)
 			instance.CheckSingleMission("mission_2chillis", 100);
 		
 		if (jumper.GetScore() >= 5000)

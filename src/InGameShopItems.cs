@@ -16,6 +16,7 @@ public class InGameShopItems : MonoBehaviour
 	public void ButtonUp()
 	{
 		// The page switch itself is handled by the shop menu.
+		shopMenu.ClearMenu();
 		shopMenu.DisplayItems();
 	}
 }

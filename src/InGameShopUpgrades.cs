@@ -8,6 +8,7 @@ public class InGameShopUpgrades : MonoBehaviour
 	
 	public virtual void ButtonUp ()
 	{
+		shopMenu.ClearMenu();
 		shopMenu.DisplayUpgrades();
 	}
 	

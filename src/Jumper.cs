@@ -25,7 +25,7 @@ public class Jumper : MonoBehaviour
 	public int JUMPER_FACES = 7;
 	
 	[NonSerialized]
-	public static int FACE_NEUTRAL = 2;
+	public static int FACE_NEUTRAL = 1;
 	[NonSerialized]
 	public static int FACE_HAPPY = 2;
 	[NonSerialized]
@@ -538,9 +538,8 @@ public class Jumper : MonoBehaviour
 		if(mInvertedSteering)
 			mult = -1;
 		
-		// The value read from x is overwritten straight away; only the y axis steers.
+		// The game is locked to portrait, where left/right tilt is the x axis.
 		float ttt = Input.acceleration.x;
-		ttt = -Input.acceleration.y;
 		
 		// The tilt value is scaled by 15*480 = 7200, so a full tilt of 1.0 gives 7200 units/s². A
 		// held key overrides tilt with a fixed 1800. Inverted steering flips both.
@@ -797,12 +796,12 @@ public class Jumper : MonoBehaviour
 				
 				if(mFatCounter < MIN_FAT_VALUE)
 					mFatCounter = MIN_FAT_VALUE;
-				
-				int currentFat = (int)mFatCounter;
-				
-				if(currentFat != mCurrentFatState)
-					setCurrentFatState(currentFat);
 			}
+			
+			int currentFat = (int)mFatCounter;
+			
+			if(currentFat != mCurrentFatState)
+				setCurrentFatState(currentFat);
 		}
 	}
 
@@ -920,7 +919,7 @@ public class Jumper : MonoBehaviour
 				float minJumpSpeed = JUMP_SPEED * maxJumpSpeed[mCurrentFatState];
 				
 				if(_speed.magnitude < minJumpSpeed)
-					_speed = _speed.normalized * minJumpSpeed;
+					mCalculatedJumpSpeed = _speed.normalized * minJumpSpeed;
 			}
 			
 			jumpCallSelector();

@@ -42,7 +42,7 @@ public class MissionsScreen : MonoBehaviour
 		UpdateMissionsAvailibility();	
 		
 		// Rows are built only after availability is recalculated.
-		Start();					
+		ShowMissions();					
 	}
 	
 	public virtual void ClearMenu ()
@@ -56,7 +56,7 @@ public class MissionsScreen : MonoBehaviour
 	/// Lists available missions and shows the completed count; ids starting with "g" count towards
 	/// neither total.
 	/// </summary>
-	public virtual void Start ()
+	public virtual void ShowMissions ()
 	{
 		UnityScript.Lang.Array items = AchievementsManager.GetAchievementsList();
 		int displayedCount = 0;

@@ -20,7 +20,7 @@ public class OptionsManager : MonoBehaviour {
 		instance = this;
 		userId = ProfileManager.GetCurrentProfileName();
 		// The saved flag sets which of the two on/off buttons is visible.
-		var crazySounds = SaveManager.GetBool("crazySoundsFlag", false);
+		var crazySounds = Config.crazySoundsOn;
 		mCrazySounds = crazySounds;
 		if (crazySounds) {
 			mCrazySoundsOn.gameObject.SetActiveRecursively(true);
@@ -29,9 +29,9 @@ public class OptionsManager : MonoBehaviour {
 			mCrazySoundsOn.gameObject.SetActiveRecursively(false);
 			mCrazySoundsOff.gameObject.SetActiveRecursively(true);
 		}
-		// Defaults here are 0.5, while MusicManager falls back to 1 and 0.75 through PlayerPrefs.
-		var musicVol = SaveManager.GetFloat("musicVolume", 0.5f);
-		var sfxVol = SaveManager.GetFloat("sfxVolume", 0.5f);
+		// The volumes the game plays at, which MusicManager loads from PlayerPrefs.
+		var musicVol = MusicManager.instance.GetMusicVolume();
+		var sfxVol = MusicManager.instance.GetSfxVolume();
 		// Sliders are set before the callbacks are hooked, so this first set does not write back.
 		mMusicSlider.sliderValue = musicVol;
 		mSFXSlider.sliderValue = sfxVol;
@@ -57,14 +57,14 @@ public class OptionsManager : MonoBehaviour {
 		}
 		// Read once so all four buttons see the same value within a frame.
 		var scoreManagerPostsScore = ScoreManager.ShouldPostScoreToFacebook();
-		if (!scoreManagerPostsScore && scoreOnButton.gameObject.active) {
+		if (scoreManagerPostsScore && scoreOnButton.gameObject.active) {
 			scoreOnButton.gameObject.SetActiveRecursively(false);
-		} else if (scoreManagerPostsScore && !scoreOnButton.gameObject.active) {
+		} else if (!scoreManagerPostsScore && !scoreOnButton.gameObject.active) {
 			scoreOnButton.gameObject.SetActiveRecursively(true);
 		}
-		if (scoreManagerPostsScore && scoreOffButton.gameObject.active) {
+		if (!scoreManagerPostsScore && scoreOffButton.gameObject.active) {
 			scoreOffButton.gameObject.SetActiveRecursively(false);
-		} else if (!scoreManagerPostsScore && !scoreOffButton.gameObject.active) {
+		} else if (scoreManagerPostsScore && !scoreOffButton.gameObject.active) {
 			scoreOffButton.gameObject.SetActiveRecursively(true);
 		}
 	}
@@ -84,9 +84,9 @@ public class OptionsManager : MonoBehaviour {
 
 	public virtual void SetMusicVolume() {
 		mMusicVolume = mMusicSlider.sliderValue;
-		// Applied live to the audio and then saved for the current session's profile store.
+		// Applied live to the audio and then saved where MusicManager loads it at start.
 		MusicManager.instance.SetMusicVolume(mMusicVolume);
-		SaveManager.SetFloat("musicVolume", mMusicVolume);
+		MusicManager.instance.SaveConfig();
 	}
 
 	public virtual float GetSFXVolume() {
@@ -96,14 +96,14 @@ public class OptionsManager : MonoBehaviour {
 	public virtual void SetSFXVolume() {
 		mSFXVolume = mSFXSlider.sliderValue;
 		MusicManager.instance.SetSfxVolume(mSFXVolume);
-		SaveManager.SetFloat("sfxVolume", mSFXVolume);
+		MusicManager.instance.SaveConfig();
 	}
 
 	public virtual void ChanedCrazySoundsState() {
 		mCrazySounds = !mCrazySounds;
 		// Config carries the new state to gameplay code without a lookup on this manager.
 		Config.crazySoundsOn = mCrazySounds;
-		SaveManager.SetBool("crazySoundsFlag", mCrazySounds);
+		Config.SaveConfig();
 		if (mCrazySounds) {
 			mCrazySoundsOn.gameObject.SetActiveRecursively(true);
 			mCrazySoundsOff.gameObject.SetActiveRecursively(false);

@@ -115,8 +115,8 @@ public class Overlord : MonoBehaviour
             if (mWanderTheta > 360)
                 mWanderTheta -= 360;
 
-            // Random.value*10 % 2 is almost never exactly 0, so the sign is nearly always +1.
-            mMoveSign = (Random.value * 10 % 2 != 0 ? 1 : -1);
+            // The integer part of Random.value*10 is even or odd at random, giving either sign.
+            mMoveSign = ((int)(Random.value * 10) % 2 != 0 ? 1 : -1);
             Vector3 rCircle = monster.mVelocity * (float)mMoveSign;
             rCircle = rCircle.normalized;
             rCircle *= mWanderDistance;

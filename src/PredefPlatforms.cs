@@ -69,9 +69,9 @@ public class PredefPlatforms : MonoBehaviour {
     }
 
     public virtual void Update() {
-        // Destroys the group once its highest top is more than 20 units below the bottom screen
-        // edge. With screenHeight 960 that edge is -480, taken as a world y.
-        if (myTransform.position.y + mMaxHeight + 20f < -Config.screenHeight * 0.5f)
+        // Destroys the group once its highest top is more than 20 units below the camera's
+        // bottom edge.
+        if (myTransform.position.y + mMaxHeight + 20f < Camera.main.transform.position.y - Config.screenHeight * 0.5f)
             Object.Destroy(gameObject);
     }
 
