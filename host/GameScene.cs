@@ -164,7 +164,7 @@ namespace Host
 			rock.breakAnimation = platform.platformDisplay.gameObject.Add<Animation>();
 			rock.jumpBrickSounds = Clips("jumpBrick", 4);
 			rock.breakRockClip = Clip("breakRock");
-			if (!predefined) p.Add<DestroyObjectAfterEdge>();
+			p.Add<DestroyObjectAfterEdge>();
 			return p;
 		}
 
@@ -197,6 +197,8 @@ namespace Host
 			m.shadow = SpriteObj("Shadow", p.transform, 100, 10).transform;
 			m.shadowDmg = SpriteObj("ShadowDamaged", p.transform, 100, 10).transform;
 			m.breakAnimation = platform.platformDisplay.gameObject.Add<Animation>();
+			p.Add<Renderer>();
+			p.Add<DestroyObjectAfterEdge>();
 			return p;
 		}
 
@@ -294,6 +296,8 @@ namespace Host
 				c.spriteNode = SpriteObj("Sprite", coin.transform, 40, 40, 0, 0, "gold_coin_game").transform;
 				c.coinPickupSound = Clip("coin");
 				c.coinPickupPSPrefab = PSPrefab("CoinSparkle");
+				coin.Add<Renderer>();
+				coin.Add<DestroyObjectAfterEdge>();
 
 				GameObject power = Obj("GroupPowerup", g.transform, 150, 260).Tagged("Pickupable");
 				Box(power, Tuning.PickupSize, Tuning.PickupSize);
@@ -302,6 +306,8 @@ namespace Host
 				pu.spriteNode = SpriteObj("Sprite", power.transform, 40, 40, 0, 0, "rocket").transform;
 				pu.rocketPickupSound = Clip("rocketPickup");
 				pu.lifePickupSound = Clip("life");
+				power.Add<Renderer>();
+				power.Add<DestroyObjectAfterEdge>();
 				g.Add<PredefPlatforms>();
 				return g;
 			}).gameObject;
