@@ -60,6 +60,55 @@ namespace Host
 			manager.gameOverJingle = Clip("gameOverJingle");
 
 			MakePauseMenu(camT);
+			MakeWindows(camT, gameOver);
+		}
+
+		/// <summary>A button of the game-over board that swaps one window for another.</summary>
+		static void Switch(string name, Transform parent, float x, float y, GameObject from, GameObject to)
+		{
+			InGameWindowSwitch s = Button(name, parent, x, y).Add<InGameWindowSwitch>();
+			s.oldMenu = from;
+			s.newMenu = to;
+		}
+
+		/// <summary>The stats and missions windows, opened from the game-over board.</summary>
+		static void MakeWindows(Transform camT, GameOverMenu gameOver)
+		{
+			GameObject board = gameOver.gameObject;
+			Transform upper = gameOver.upperMenu;
+
+			GameObject stats = Obj("StatsWindow", camT, 0, 0, 55);
+			StatsScreen s = stats.Add<StatsScreen>();
+			Transform t = stats.transform;
+			s.kilometerJumped = Font("KilometersJumped", t); s.monstersKilled = Font("MonstersKilled", t);
+			s.coinsCatched = Font("CoinsCaught", t); s.coinsSpent = Font("CoinsSpent", t);
+			s.rocketsFired = Font("RocketsFired", t); s.rocketJumps = Font("RocketJumps", t); s.deaths = Font("Deaths", t);
+			s.catchedApples = Font("Apples", t); s.catchedPears = Font("Pears", t); s.catchedCarrots = Font("Carrots", t);
+			s.catchedFishes = Font("Fishes", t); s.catchedBiscuits = Font("Biscuits", t); s.catchedMuffins = Font("Muffins", t);
+			s.catchedHamburgers = Font("Hamburgers", t); s.catchedHotdogs = Font("Hotdogs", t);
+			s.catchedLifes = Font("Lifes", t); s.catchedRockets = Font("RocketPickups", t);
+			s.usedSprings = Font("Springs", t); s.usedPropellers = Font("Propellers", t); s.usedWings = Font("Wings", t);
+			s.usedChillis = Font("Chillis", t); s.usedShields = Font("Shields", t);
+			Switch("StatsBackButton", t, 0, -400, stats, board);
+
+			GameObject missions = Obj("MissionsWindow", camT, 0, 0, 55);
+			MissionsScreen m = missions.Add<MissionsScreen>();
+			m.elementsParent = Obj("MissionRows", missions.transform, 0, 200).transform;
+			m.completedLabel = Font("CompletedLabel", missions.transform, 0, 350);
+			m.missionElementPrefab = Prefab(() =>
+			{
+				GameObject row = Obj("MissionRow").Tagged("InGameMissionItem");
+				MissionElement e = row.Add<MissionElement>();
+				e.descriptionLabel = Font("MissionDescription", row.transform);
+				e.rewardLabel = Font("MissionReward", row.transform, 200);
+				return row;
+			});
+			Switch("MissionsBackButton", missions.transform, 0, -400, missions, board);
+
+			Switch("StatsButton", upper, -200, -250, board, stats);
+			Switch("MissionsButton", upper, 0, -250, board, missions);
+			stats.SetActiveRecursively(false);
+			missions.SetActiveRecursively(false);
 		}
 
 		static Jumper MakeJumper(Transform parent)

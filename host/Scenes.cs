@@ -15,6 +15,10 @@ namespace Host
 				case "MainMenu": MainMenu(); break;
 				case "LevelSelection": LevelSelection(); break;
 				case "Game": GameScene.Build(); break;
+				case "Options": Options(); break;
+				case "Hiscores": Hiscores(); break;
+				case "Achievements": AchievementsScene(); break;
+				case "BuyCoinsScene": BuyCoins(); break;
 				default: Console.WriteLine("[scene] no scene named " + name); break;
 			}
 		}
@@ -55,6 +59,7 @@ namespace Host
 		static void MainMenu()
 		{
 			MainCamera();
+			Background(false);
 			Obj("SingletonCreator").Add<SingletonCreator>().singletons = SingletonPrefabs();
 			Obj("PlayButton").Add<PlayButton>();
 			Obj("UpgradesButton").Add<UpgradesButton>();

@@ -28,7 +28,7 @@ public class GameStateManager : MonoBehaviour
         {
             GameStateManager.levels[i] = 0;
         }
-        GameStateManager.LoadProgress();
+        GameStateManager.SetProfileUid(ProfileManager.GetCurrentProfileUid());
     }
 
     public void Update()

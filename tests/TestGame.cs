@@ -33,20 +33,33 @@ public sealed class TestGame : IDisposable
 
 	public readonly string dir;
 	public GameHost host;
+	readonly int width, height;
+	readonly StringWriter output = new StringWriter();
+	readonly TextWriter console = Console.Out;
 
-	public TestGame(string player = null, bool offline = false, string dataDir = null)
+	public TestGame(string player = null, bool offline = false, int width = 640, int height = 960)
 	{
-		dir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		this.width = width; this.height = height;
+		Console.SetOut(output);
 		Start(offline);
 		if (player != null) host.Player(player);
+	}
+
+	/// <summary>What the program printed so far (and forgets it).</summary>
+	public string Output()
+	{
+		string s = output.ToString();
+		output.GetStringBuilder().Clear();
+		return s;
 	}
 
 	void Start(bool offline)
 	{
 		ResetStatics();
 		Debug.printLogs = false;
-		host = new GameHost(dir, offline);
-		Assert.Empty(Debug.errors);
+		host = new GameHost(dir, offline, width, height);
+		Assert.True(Debug.errors.Count == 0, string.Join("\n", Debug.errors));
 	}
 
 	/// <summary>Quits and starts the program again on the same data folder.</summary>
@@ -82,6 +95,7 @@ public sealed class TestGame : IDisposable
 
 	public void Dispose()
 	{
+		Console.SetOut(console);
 		host.Dispose();
 		try { Directory.Delete(dir, true); } catch (IOException) { }
 	}

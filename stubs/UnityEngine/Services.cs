@@ -82,10 +82,10 @@ namespace UnityEngine
 		public static string GetString(string key) { return Get(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 		public static bool HasKey(string key) { return key != null && Store().ContainsKey(key); }
-		/// <summary>A null key stores nothing (it reads as missing).</summary>
+		/// <summary>A null key stores nothing (it reads as missing); a null string is stored empty.</summary>
 		public static void SetInt(string key, int value) { if (key != null) Store()[key] = value; }
 		public static void SetFloat(string key, float value) { if (key != null) Store()[key] = value; }
-		public static void SetString(string key, string value) { if (key != null) Store()[key] = value; }
+		public static void SetString(string key, string value) { if (key != null) Store()[key] = value ?? ""; }
 		public static void DeleteKey(string key) { Store().Remove(key); }
 		public static void Save()
 		{
