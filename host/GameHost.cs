@@ -53,10 +53,16 @@ namespace Host
 			Frames(1);
 		}
 
+		/// <summary>NAME, or NAME#K for the K-th active object of that name (from 1, in the order `show` lists objects).</summary>
 		public void Press(string name)
 		{
-			GameObject go = GameObject.Find(name);
+			GameObject go = Named(name);
 			if (!go) { Console.WriteLine("no active object named " + name); return; }
+			Press(go);
+		}
+
+		public void Press(GameObject go)
+		{
 			if (go.GetComponent<exGUIButton>() && go.collider)
 			{
 				Vector3 p = Camera.main.WorldToScreenPoint(go.collider.bounds.center);
@@ -66,6 +72,16 @@ namespace Host
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("ClickAnimationFinished", SendMessageOptions.DontRequireReceiver);
 			Frames(1);
+		}
+
+		static GameObject Named(string name)
+		{
+			int hash = name.LastIndexOf('#');
+			if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out int k)) return GameObject.Find(name);
+			string baseName = name.Substring(0, hash);
+			foreach (GameObject g in Engine.Live())
+				if (g.name == baseName && g.activeInHierarchy && --k == 0) return g;
+			return null;
 		}
 
 		public void Hold(string key, int frames)

@@ -105,10 +105,15 @@ namespace Host
 			});
 			Switch("MissionsBackButton", missions.transform, 0, -400, missions, board);
 
+			GameObject shop = Obj("ShopWindow", camT, 0, 0, 55);
+			ShopWindow.Build(shop.transform, gameOver);
+
 			Switch("StatsButton", upper, -200, -250, board, stats);
 			Switch("MissionsButton", upper, 0, -250, board, missions);
+			Switch("ShopButton", upper, 200, -250, board, shop);
 			stats.SetActiveRecursively(false);
 			missions.SetActiveRecursively(false);
+			shop.SetActiveRecursively(false);
 		}
 
 		static Jumper MakeJumper(Transform parent)

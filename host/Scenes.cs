@@ -19,6 +19,7 @@ namespace Host
 				case "Hiscores": Hiscores(); break;
 				case "Achievements": AchievementsScene(); break;
 				case "BuyCoinsScene": BuyCoins(); break;
+				case "UpgradeShopMenu": UpgradeShopMenu(); break;
 				default: Console.WriteLine("[scene] no scene named " + name); break;
 			}
 		}
@@ -71,6 +72,14 @@ namespace Host
 			Obj("IntroButton").Add<IntroButton>();
 			GameObject window = Obj("SelectPlayerWindow");
 			window.Add<SelectPlayerWindow>().profileSelection = Obj("ProfileList", window.transform).Add<UIPopupList>();
+		}
+
+		static void UpgradeShopMenu()
+		{
+			MainCamera();
+			Background(false);
+			Obj("UpgradeShop").Add<UpgradeShop>();
+			ShopWindow.Build(Obj("Shop").transform, null);
 		}
 
 		static void LevelSelection()

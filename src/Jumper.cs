@@ -821,6 +821,13 @@ public class Jumper : MonoBehaviour
 			if(other.tag == "Pickupable")
 			{
 				PickupableFood pf = (PickupableFood)other.gameObject.GetComponent(typeof(PickupableFood));
+				if(!pf)
+				{
+					// Coins and power-ups placed in preset groups give their effect and go.
+					other.gameObject.SendMessage("OnPickup", this);
+					Destroy(other.gameObject);
+					return;
+				}
 				pf.OnPickup(this);
 			
 				PickupablesFactory.instance.DestroyPickup(other.gameObject);
