@@ -330,6 +330,12 @@ namespace Host
 				MushroomPlatform("Mushroom0", g.transform, -200, 0);
 				RockPlatform("GroupPlatform1", g.transform, 200, 200, true);
 				MushroomPlatform("Mushroom2", g.transform, 0, 400);
+				GameObject ameba = Monster("GroupAmeba", "Flying Enemy", Tuning.FlyLifeAffect, false);
+				ameba.transform.parent = g.transform;
+				ameba.transform.localPosition = new Vector3(0, 250, 0);
+				ameba.GetComponent<Monster>().predefMonster = true;
+				SpriteObj("Body", ameba.transform, Tuning.MonsterSize, Tuning.MonsterSize);
+				ameba.Add<Ameba>();
 				g.Add<PredefPlatforms>();
 				return g;
 			}).gameObject;
@@ -525,6 +531,9 @@ namespace Host
 			friends.Add<FriendsTopFiveButton>().gameOverMenu = menu;
 			menu.topFriendsButton = friends.GetComponent<exGUIButton>();
 			Button("RestartButton", u, 0, -350).Add<RestartButton>();
+			Button("FBPostButton", u, -200, -150).Add<FBPostButton>();
+			Button("ChallengeFriendButton", u, 0, -150).Add<ChallengeFriendButton>();
+			Button("TwitterPostButton", u, 200, -150).Add<TwitterPostButton>();
 			menu.newHighScoreClip = Clip("newHighScore");
 			menu.newRecordScoreClip = Clip("newRecord");
 			menu.motivatorClip = Clips("motivator", 12);

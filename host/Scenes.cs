@@ -70,6 +70,8 @@ namespace Host
 			Obj("MoreGamesButton").Add<MoreGamesButton>();
 			Obj("TwitterButton").Add<TwitterButton>();
 			Obj("IntroButton").Add<IntroButton>();
+			UIButtonObj<FBLoginButton>("FBLoginButton");
+			UIButtonObj<FBLogoutButton>("FBLogoutButton");
 			GameObject window = Obj("SelectPlayerWindow");
 			window.Add<SelectPlayerWindow>().profileSelection = Obj("ProfileList", window.transform).Add<UIPopupList>();
 		}

@@ -154,6 +154,7 @@ public class MenuTests
 		{
 			LoseARound(game);
 			game.host.Press("MissionsButton");
+			game.Frames(1);
 			Assert.Equal(new[] { "Catch 10 apples in one game", "Perform rocket jump by firing\nrocket below Your feet.", "Score 5000 points in one game" }, MissionRows());
 			Assert.Equal("Completed: 0/30", TestGame.Text("CompletedLabel"));
 			Assert.Equal("10", TestGame.Find("MissionRow").GetComponent<MissionElement>().rewardLabel.text);

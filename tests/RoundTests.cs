@@ -162,7 +162,8 @@ public class RoundTests
 			J.enablePowerUpJump(10);
 			GameplayManager.instance.StartJumping();
 			game.Frames(8);
-			Assert.True(J.mVelocityY > J.JUMP_SPEED * J.maxJumpSpeed[0] - 20 * Time.deltaTime * J.GRAVITY);
+			// 1.2 x 1400 less two frames of gravity, where a plain jump is 1400
+			Assert.True(J.mVelocityY > 1600, "" + J.mVelocityY);
 		}
 	}
 
@@ -211,6 +212,29 @@ public class RoundTests
 		pickup.transform.position = J.transform.position;
 		game.Frames(1);
 		return pickup;
+	}
+
+	[Fact]
+	public void MonstersWanderEitherWay()
+	{
+		using (var game = Round())
+		{
+			var group = (GameObject)Object.Instantiate(PlatformSpawner.instance.mPredefBricks2[0]);
+			Ameba ameba = group.transform.Find("GroupAmeba").GetComponent<Ameba>();
+			Overlord overlord = PickupablesFactory.instance.CreateObject(PickupablesFactory.MO_FLY).GetComponent<Overlord>();
+			game.Frames(1);
+			var amebaSigns = new System.Collections.Generic.HashSet<float>();
+			var overlordSigns = new System.Collections.Generic.HashSet<int>();
+			for (int i = 0; i < 40; i++)
+			{
+				ameba.wander();
+				amebaSigns.Add((float)typeof(Ameba).GetField("mMoveSign", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ameba));
+				overlord.wander(Vector3.zero);
+				overlordSigns.Add((int)typeof(Overlord).GetField("mMoveSign", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(overlord));
+			}
+			Assert.Equal(2, amebaSigns.Count);
+			Assert.Equal(2, overlordSigns.Count);
+		}
 	}
 
 	[Fact]

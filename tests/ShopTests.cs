@@ -105,22 +105,24 @@ public class ShopTests
 			foreach (string id in new[] { "mission_10apples", "mission_rocketjump", "mission_score5000", "mission_10pears", "mission_5monsters", "mission_5springs" })
 				AchievementsManager.CompleteAchievement(id, 100);
 			MissionsScreen.UpdateMissionsAvailibility();
-			game.host.Press("ShopItemsButton");
-			game.Frames(1);
 			int before = CurrencyManager.GetCurrencyAmmount();
-			game.host.Press(Buy("medikit").gameObject);
-			Assert.Equal(1, SaveManager.GetInt(SaveManager.KEY_INSTANT_MEDIKIT, 0));
-			// paid once (50), and the mission's reward (15) came in
-			Assert.Equal(before - 50 + 15, CurrencyManager.GetCurrencyAmmount());
-			Assert.Equal(100, AchievementsManager.GetAchievement("mission_buy_item").progress);
 			game.host.Press("ShopUpgradesButton");
 			game.Frames(1);
 			game.host.Press(Buy("life upgrade").gameObject);
 			Assert.Equal(1, SaveManager.GetInt(SaveManager.KEY_UPGRADE_LIFE, 0));
-			Assert.Equal(before - 50 + 15 - 50, CurrencyManager.GetCurrencyAmmount());
+			Assert.Equal(before - 50, CurrencyManager.GetCurrencyAmmount());
 			game.host.Press("ShopBackButton");
 			Assert.False(TestGame.Find("ShopWindow"));
 			Assert.True(TestGame.Find("GameOverMenu"));
+
+			game.host.Press("ShopButton");
+			game.host.Press("ShopItemsButton");
+			game.Frames(1);
+			game.host.Press(Buy("more rockets !!!").gameObject);
+			Assert.Equal(3, SaveManager.GetInt(SaveManager.KEY_ADDITIONAL_ROCKETS, 0));
+			// paid once (30), and the mission's reward (15) came in
+			Assert.Equal(before - 50 - 30 + 15, CurrencyManager.GetCurrencyAmmount());
+			Assert.Equal(100, AchievementsManager.GetAchievement("mission_buy_item").progress);
 		}
 	}
 
