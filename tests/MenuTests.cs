@@ -112,8 +112,9 @@ public class MenuTests
 	}
 
 	/// <summary>A round lost at once, leaving the game-over board up.</summary>
-	static void LoseARound(TestGame game)
+	internal static void LoseARound(TestGame game)
 	{
+		RoundTests.ClearPlatforms();
 		game.host.Tap(320, 300);
 		game.Frames(20);
 		GameplayManager.instance.jumper.gainLife(-1);

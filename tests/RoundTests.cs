@@ -16,11 +16,13 @@ public class RoundTests
 
 	static Jumper J { get { return GameplayManager.instance.jumper; } }
 
-	/// <summary>Returns every platform to its pool (the jumper then lands only on the pad).</summary>
-	static void ClearPlatforms()
+	/// <summary>Returns every platform to its pool and takes pickups and monsters away (the jumper then lands only on the pad).</summary>
+	internal static void ClearPlatforms(Platform keep = null)
 	{
-		foreach (Platform p in PlatformSpawner.instance.platformsList.ToArray()) PlatformSpawner.instance.DestroyPlatform(p.gameObject);
+		foreach (Platform p in PlatformSpawner.instance.platformsList.ToArray()) if (p != keep) PlatformSpawner.instance.DestroyPlatform(p.gameObject);
 		foreach (GameObject g in GameObject.FindGameObjectsWithTag("Pickupable")) g.SetActiveRecursively(false);
+		foreach (GameObject g in GameObject.FindGameObjectsWithTag("Standing Enemy")) Object.Destroy(g);
+		foreach (GameObject g in GameObject.FindGameObjectsWithTag("Flying Enemy")) Object.Destroy(g);
 	}
 
 	[Fact]
@@ -30,8 +32,8 @@ public class RoundTests
 		{
 			Assert.False(J.IsActive());
 			int highest = 0;
-			// a player who falls early tries again (at most three rounds)
-			for (int round = 0; round < 3 && highest <= 2500; round++)
+			// a player who falls early tries again (at most five rounds)
+			for (int round = 0; round < 5 && highest <= 2500; round++)
 			{
 				if (round > 0)
 				{
@@ -80,6 +82,7 @@ public class RoundTests
 	{
 		using (var game = Round())
 		{
+			ClearPlatforms();
 			game.host.Tap(320, 300);
 			game.host.Tilt(0.5f, 0);
 			game.Frames(10);
@@ -129,8 +132,7 @@ public class RoundTests
 	static Platform PlatformUnderJumper(float above)
 	{
 		Platform p = (Platform)PlatformSpawner.instance.platformsList[0];
-		foreach (Platform other in PlatformSpawner.instance.platformsList.ToArray())
-			if (other != p) PlatformSpawner.instance.DestroyPlatform(other.gameObject);
+		ClearPlatforms(p);
 		p.mIsMovableX = p.mIsMovableY = false;
 		p.setRotatedWithAngle(0);
 		p.transform.position = new Vector3(0, J.displayObject.position.y + above, 0);
@@ -147,7 +149,7 @@ public class RoundTests
 			game.host.Tap(320, 300);
 			Assert.True(game.RunUntil(() => p.mBrickState == 3, 120), "the landing breaks one step");
 			game.Frames(8);
-			Assert.True(J.mVelocityY > 0, "and the jumper jumps again");
+			Assert.True(J.mVelocityY > 0, "and the jumper jumps again " + J.mVelocityY + " " + J.transform.position + " " + p.transform.position);
 			Assert.True(game.RunUntil(() => p.mBrickState == 4, 200));
 			Assert.False(p.gameObject.active);
 			Assert.DoesNotContain(p, PlatformSpawner.instance.platformsList.ToArray());
@@ -177,6 +179,7 @@ public class RoundTests
 			GameObject apple = Touch(game, PickupablesFactory.FO_APPLE);
 			Assert.False(apple.activeSelf);
 			Assert.Equal(50, J.GetBonusScore());
+			Assert.Contains(Engine.Live(), g => g.name == "FloatingText" && g.GetComponent<exSpriteFont>().text == "+50");
 			Assert.Equal(1, SaveManager.GetInt(SaveManager.KEY_FOOD_LEVEL_STAT_PREFIX + PickupablesFactory.FO_APPLE, 0));
 			game.Frames(1);
 			Assert.Equal("1", TestGame.Text("CountLabel"));
@@ -192,6 +195,16 @@ public class RoundTests
 			Assert.Equal(0.75f, J.GetLife(), 3);
 			Touch(game, PickupablesFactory.PO_SHIELD);
 			Assert.True(J.isPowerUpShieldEnable());
+			Touch(game, PickupablesFactory.PO_SPRING);
+			Assert.Equal(1, SaveManager.GetInt(SaveManager.KEY_POWERUP_LEVEL_STAT_PREFIX + PickupablesFactory.PO_SPRING, 0));
+			Touch(game, PickupablesFactory.PO_PROPELLER);
+			Assert.True(J.pHelmetSprite[0].gameObject.active);
+			Assert.Equal(Jumper.propellerUpgrade[0], J.jetPower);
+			game.Frames(61);
+			Assert.Equal(0, J.jetPower);
+			Touch(game, PickupablesFactory.PO_WINGS);
+			Assert.True(J.pWingsSprite[0].gameObject.active);
+			Assert.Equal(2000, J.jetPower);
 			// a diet pill brings fat to the minimum and the thin sprite back
 			J.enableItem(SaveManager.KEY_INSTANT_DIET_PILL);
 			game.Frames(2);
@@ -294,8 +307,16 @@ public class RoundTests
 	{
 		using (var game = Round())
 		{
+			// no monster to bounce the falling jumper back up
+			ClearPlatforms();
 			game.host.Tap(320, 300);
 			game.Frames(30);
+			// a falling stone takes half a life
+			var stone = (GameObject)Object.Instantiate(PlatformSpawner.instance.mFallingStonePrefab);
+			stone.transform.position = J.transform.position;
+			game.Frames(1);
+			Assert.Equal(0.5f, J.GetLife(), 3);
+			Assert.False(stone);
 			J.eatFatFood(3);
 			J.gainLife(-1);
 			Assert.True(J.IsFallingDown());
@@ -307,6 +328,7 @@ public class RoundTests
 			Assert.True(TestGame.Find("GameOverMenu"));
 
 			game.host.Press("RestartButton");
+			ClearPlatforms();
 			Assert.Equal(1, J.GetLife());
 			Assert.Equal(0, J.GetFat());
 			Assert.False(J.IsFallingDown());

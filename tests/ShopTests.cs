@@ -39,6 +39,7 @@ public class ShopTests
 			Assert.Equal("0", TestGame.Text("CoinsLabel"));
 			game.host.Scene("Game");
 			game.Frames(2);
+			RoundTests.ClearPlatforms();
 			game.host.Tap(320, 300);
 			Assert.True(game.RunUntil(() => GameplayManager.instance.jumper.mVelocityY < -100, 200));
 			GameObject coin = PickupablesFactory.instance.CreateObject(PickupablesFactory.CO_COIN);
@@ -149,6 +150,7 @@ public class ShopTests
 
 			game.host.Scene("Game");
 			game.Frames(2);
+			RoundTests.ClearPlatforms();
 			game.host.Tap(320, 300);
 			Jumper j = GameplayManager.instance.jumper;
 			Assert.Equal(20000, j.boostTargetHeight);
@@ -206,6 +208,7 @@ public class ShopTests
 			Assert.Equal("spring_titan", TestGame.Find("ItemButton1").GetComponent<exSprite>().spriteName);
 			Assert.Equal("first_aid_kit", TestGame.Find("ItemButton2").GetComponent<exSprite>().spriteName);
 			Jumper j = GameplayManager.instance.jumper;
+			RoundTests.ClearPlatforms();
 			game.host.Tap(320, 300);
 			game.Frames(20);
 			j.gainLife(-0.5f);
@@ -227,6 +230,7 @@ public class ShopTests
 	{
 		using (var game = Connected(0, "Game"))
 		{
+			RoundTests.ClearPlatforms();
 			game.host.Tap(320, 300);
 			Jumper j = GameplayManager.instance.jumper;
 			Assert.True(game.RunUntil(() => j.mVelocityY < -100, 200));

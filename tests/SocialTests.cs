@@ -15,11 +15,7 @@ public class SocialTests
 	{
 		game.host.Scene("Game");
 		game.Frames(2);
-		game.host.Tap(320, 300);
-		game.Frames(20);
-		GameplayManager.instance.jumper.gainLife(-1);
-		Assert.True(game.RunUntil(() => TestGame.Find("FBPostButton"), 600));
-		game.Frames(2);
+		MenuTests.LoseARound(game);
 	}
 
 	[Fact]
