@@ -8,10 +8,6 @@ namespace Host
 {
 	public static class ShopWindow
 	{
-		public static readonly int[] BoostHeights = { 10000, 20000, 30000, 40000, 50000 };
-		public static readonly int[] BoostPrices = { 100, 200, 300, 400, 500 };
-		public const int ClothPrice = 300;
-
 		/// <summary>The shop's content under <paramref name="parent"/>; with a game-over board, also its back button.</summary>
 		public static InGameShopMenu Build(Transform parent, GameOverMenu gameOver)
 		{
@@ -49,16 +45,16 @@ namespace Host
 				back.gameOverMenu = gameOver;
 			}
 
-			for (int i = 0; i < BoostHeights.Length; i++)
+			for (int i = 0; i < Tuning.BoostHeights.Length; i++)
 			{
-				int h = BoostHeights[i];
+				int h = Tuning.BoostHeights[i];
 				GameObject element = Obj("Boost" + h / 1000 + "k", menu.boostsParent, -250 + 125 * i, 0);
 				Transform notAvailable = Font("BoostNotAvailable" + h / 1000 + "k", element.transform, 0, 40, "reach " + h + " first").transform;
 				exSprite bar = SpriteObj("BoostBar" + h / 1000 + "k", element.transform, 100, 10, 0, -40);
 				GameObject b = Button("BoostBuyButton" + h / 1000 + "k", element.transform, 0, 0, 100, 60);
 				InGameBoostBuy boost = b.Add<InGameBoostBuy>();
 				boost.destinationHeight = h;
-				boost.price = BoostPrices[i];
+				boost.price = Tuning.BoostPrices[i];
 				boost.coinsLabel = Font("BoostPrice" + h / 1000 + "k", b.transform);
 				boost.notAvailableLabel = notAvailable;
 				boost.fillBar = bar;
@@ -75,7 +71,7 @@ namespace Host
 			GameObject element = Obj(name + "Cloth", parent, x, -400);
 			InGameClothShopElement e = element.Add<InGameClothShopElement>();
 			e.clothKey = key;
-			e.price = ClothPrice;
+			e.price = Tuning.ClothPrice;
 			GameObject buy = Button(name + "BuyButton", element.transform, 0, 0);
 			e.clothBuyButton = buy.Add<InGameClothBuy>();
 			e.clothBuyButton.priceLabel = Font(name + "Price", buy.transform);

@@ -25,6 +25,11 @@ namespace Host
 		// Preset bands: the tutorial (negative), then two more
 		public static readonly int[] PresetHeights = { -100, 6000, 16000 };
 
+		// Shop: boosts by target height, outfits
+		public static readonly int[] BoostHeights = { 10000, 20000, 30000, 40000, 50000 };
+		public static readonly int[] BoostPrices = { 100, 200, 300, 400, 500 };
+		public const int ClothPrice = 300;
+
 		// HUD
 		public const float LifeBarWidth = 200, WeightBarWidth = 200;
 
