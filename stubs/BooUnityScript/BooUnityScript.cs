@@ -54,19 +54,10 @@ namespace UnityScript.Lang
 	/// <summary>UnityScript's dynamic array.</summary>
 	public class Array : CollectionBase
 	{
-		public Array() { }
-		public Array(params object[] items) { foreach (object o in items) Add(o); }
-
 		public int length { get { return Count; } }
 		public object this[int index] { get { return InnerList[index]; } set { InnerList[index] = value; } }
 		public void Add(object value) { InnerList.Add(value); }
-		public void Push(object value) { InnerList.Add(value); }
-		public void Sort() { InnerList.Sort(); }
 		public void Sort(Comparison<object> comparison) { InnerList.Sort(Comparer<object>.Create(comparison)); }
-		public object[] ToBuiltin(Type type)
-		{
-			return (object[])InnerList.ToArray(type);
-		}
 	}
 
 	public static class UnityRuntimeServices

@@ -50,7 +50,6 @@ public static class FacebookAndroid
 	}
 
 	public static string getAccessToken() { return token; }
-	public static bool isSessionValid() { return token != null; }
 
 	public static void logout()
 	{

@@ -8,7 +8,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5;
-		public bool orthographic = true;
 		public float aspect { get { return Screen.height == 0 ? 1 : (float)Screen.width / Screen.height; } }
 
 		public static Camera main
@@ -51,7 +50,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
 		public bool Raycast(Ray ray, out RaycastHit hit, float distance)
@@ -94,10 +92,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Rigidbody : Component
-	{
-		public bool isKinematic = true;
-	}
+	public class Rigidbody : Component { }
 
 	public static class Physics
 	{
@@ -134,7 +129,6 @@ namespace UnityEngine
 	{
 		public int width = 1, height = 1;
 	}
-	public class Texture2D : Texture { }
 
 	public class Material : Object
 	{
@@ -148,9 +142,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		Material mMaterial;
 		public Material material { get { return mMaterial ?? (mMaterial = new Material()); } set { mMaterial = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		internal bool wasVisible;
-		public bool isVisible { get { return wasVisible; } }
 		public Bounds bounds { get { Collider c = collider; return c ? c.bounds : new Bounds(transform.position, Vector3.zero); } }
 		public void CopiedFrom(Component original)
 		{
@@ -158,7 +150,6 @@ namespace UnityEngine
 			material = new Material { color = m.color, mainTextureScale = m.mainTextureScale, mainTexture = m.mainTexture, name = m.name };
 		}
 	}
-	public class MeshRenderer : Renderer { }
 
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
@@ -166,11 +157,9 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		public string playing;
-		public bool isPlaying { get { return playing != null; } }
 		public bool Play() { playing = "default"; return true; }
 		public bool Play(string clip) { playing = clip; return true; }
 		public bool Play(string clip, PlayMode mode) { playing = clip; return true; }
-		public void Stop() { playing = null; }
 	}
 
 	/// <summary>Placeholder: a clip with a name and no samples.</summary>
@@ -184,14 +173,10 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1;
-		public bool loop;
-		public bool mute;
-		public float pitch = 1;
 		public bool isPlaying;
 		public AudioClip lastOneShot;
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { lastOneShot = c; }
 		public void PlayOneShot(AudioClip c, float volumeScale) { lastOneShot = c; }
 	}
 

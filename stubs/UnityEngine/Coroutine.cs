@@ -16,7 +16,6 @@ namespace UnityEngine
 	{
 		readonly MonoBehaviour owner;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal string methodName;
 		internal bool done;
 		float resumeAt = -1;
 		Coroutine waitFor;

@@ -164,7 +164,6 @@ namespace UnityEngine
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public GameObject gameObject { get { return this; } }
 
 		/// <summary>Active in the hierarchy: this object and every parent are active.</summary>
@@ -183,7 +182,6 @@ namespace UnityEngine
 				return !destroyed;
 			}
 		}
-		public void SetActive(bool value) { SetActiveSelf(value); }
 
 		void SetActiveSelf(bool value)
 		{
@@ -223,11 +221,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components) if (c.GetType().Name == type && !c.destroyed) return c;
-			return null;
-		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
@@ -261,11 +254,6 @@ namespace UnityEngine
 			var list = new List<GameObject>();
 			foreach (GameObject g in Engine.Live()) if (g.tag == tag && g.activeInHierarchy) list.Add(g);
 			return list.ToArray();
-		}
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject g in Engine.Live()) if (g.tag == tag && g.activeInHierarchy) return g;
-			return null;
 		}
 	}
 
@@ -336,10 +324,8 @@ namespace UnityEngine
 		public Animation animation { get { return gameObject.animation; } }
 		public Camera camera { get { return gameObject.camera; } }
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
-		public AudioSource audio { get { return gameObject.audio; } }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
 		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
@@ -366,8 +352,6 @@ namespace UnityEngine
 		internal bool awoken, started;
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-		public bool useGUILayout = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			var c = new Coroutine(this, routine);
@@ -376,23 +360,9 @@ namespace UnityEngine
 			return c;
 		}
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = Messages.Find(GetType(), methodName, value);
-			var e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-			var c = StartCoroutine(e);
-			c.methodName = methodName;
-			return c;
-		}
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in coroutines.ToArray()) if (c.methodName == methodName) c.Stop();
-		}
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in coroutines.ToArray()) c.Stop();
 		}
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

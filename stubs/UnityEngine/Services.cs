@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
 		public static float deltaTime { get { return Engine.FrameSeconds * timeScale; } }
-		public static int frameCount { get { return Engine.frameCount; } }
 	}
 
 	public enum KeyCode { None, Space, Escape, LeftArrow, RightArrow, A, D, Return }
@@ -31,7 +30,6 @@ namespace UnityEngine
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && touchDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && touchUp; }
-		public static bool GetMouseButton(int button) { return button == 0 && touchDown; }
 		public static bool GetKey(string name) { return held.Contains(name.ToLowerInvariant()); }
 		public static bool GetKeyDown(string name) { return pressed.Contains(name.ToLowerInvariant()); }
 		public static bool GetKey(KeyCode key) { return GetKey(KeyName(key)); }
@@ -81,12 +79,10 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
 		public static string GetString(string key) { return Get(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
-		public static bool HasKey(string key) { return key != null && Store().ContainsKey(key); }
 		/// <summary>A null key stores nothing (it reads as missing); a null string is stored empty.</summary>
 		public static void SetInt(string key, int value) { if (key != null) Store()[key] = value; }
 		public static void SetFloat(string key, float value) { if (key != null) Store()[key] = value; }
 		public static void SetString(string key, string value) { if (key != null) Store()[key] = value ?? ""; }
-		public static void DeleteKey(string key) { Store().Remove(key); }
 		public static void Save()
 		{
 			Directory.CreateDirectory(Engine.DataPath);
@@ -110,8 +106,6 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Console.WriteLine("[open] " + url); }
 		public static void Quit() { Engine.quitRequested = true; }
 	}
-
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
 	public static class Screen
 	{
@@ -139,7 +133,6 @@ namespace UnityEngine
 			return true;
 		}
 		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode mode, FullScreenMovieScalingMode scaling) { return PlayFullScreenMovie(path, bgColor, mode); }
-		public static bool PlayFullScreenMovie(string path, Color bgColor) { return PlayFullScreenMovie(path, bgColor, FullScreenMovieControlMode.Full); }
 	}
 
 	public static class Debug

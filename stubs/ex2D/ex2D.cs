@@ -48,11 +48,9 @@ public class exSpriteAnimClip : Object
 
 public class exSpriteAnimation : Behaviour
 {
-	public List<exSpriteAnimClip> animations = new List<exSpriteAnimClip>();
 	public string playing;
 	public void Play(string name) { playing = name; }
 	public bool IsPlaying(string name) { return playing == name; }
-	public void Stop() { playing = null; }
 }
 
 /// <summary>Places an object at a screen position (x, y in pixels).</summary>
