@@ -32,7 +32,7 @@ public static class FacebookAndroid
 	/// <summary>The name of a Facebook account that logged in here (the id when unknown).</summary>
 	public static string NameOf(string id) { return names.TryGetValue(id, out string name) ? name : id; }
 
-	internal static string AccountId() { return "fb" + ((uint)accountName().GetHashCode()).ToString(); }
+	internal static string AccountId() { return "fb" + SystemInfo.StableHash(accountName()).ToString(); }
 
 	public static void init() { }
 

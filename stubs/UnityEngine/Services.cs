@@ -118,8 +118,11 @@ namespace UnityEngine
 	{
 		public static string deviceUniqueIdentifier
 		{
-			get { return "device-" + ((uint)Environment.MachineName.GetHashCode()).ToString("x8"); }
+			get { return "device-" + StableHash(Environment.MachineName).ToString("x8"); }
 		}
+
+		/// <summary>The same number for the same text on every start (string.GetHashCode is seeded per process).</summary>
+		internal static uint StableHash(string text) { uint hash = 2166136261; foreach (char c in text) hash = (hash ^ c) * 16777619; return hash; }
 	}
 
 	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
