@@ -32,6 +32,7 @@ namespace Host
 			ProfileManager.LoadProfiles();
 			Engine.LoadScene("MainMenu");
 			Engine.Broadcast("OnApplicationFocus", true);
+			Frames(1);
 		}
 
 		public void Frames(int n)
@@ -122,7 +123,7 @@ namespace Host
 		public void Scene(string name)
 		{
 			Application.LoadLevel(name);
-			Frames(1);
+			Frames(2);
 		}
 
 		public string Show()
@@ -136,13 +137,37 @@ namespace Host
 				UILabel l = g.GetComponent<UILabel>();
 				if (l && l.enabled) sb.AppendLine(g.name + ": " + l.text);
 			}
+			var seen = new Dictionary<string, int>();
+			foreach (GameObject g in Engine.Live())
+			{
+				if (!g.activeInHierarchy) continue;
+				seen[g.name] = seen.TryGetValue(g.name, out int k) ? k + 1 : 1;
+				if (IsButton(g))
+					sb.AppendLine("button " + g.name + (seen[g.name] > 1 || Named(g.name + "#2") ? "#" + seen[g.name] : ""));
+			}
 			if (GameplayManager.instance)
 			{
 				Jumper j = GameplayManager.instance.jumper;
-				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "jumper: score {0} life {1:0.##} fat {2:0.##} rockets {3}+{4}",
-					j.GetScore(), j.GetLife(), j.GetFat(), j.GetRocketsCount(), j.GetAdditionalRocketsCount()));
+				Vector3 p = Camera.main.WorldToScreenPoint(j.transform.position);
+				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "jumper: score {0} life {1:0.##} fat {2:0.##} rockets {3}+{4} at {5:0} {6:0}",
+					j.GetScore(), j.GetLife(), j.GetFat(), j.GetRocketsCount(), j.GetAdditionalRocketsCount(), p.x, p.y));
+				foreach (string tag in new[] { "Platform", "Pickupable", "Standing Enemy", "Flying Enemy" })
+					foreach (GameObject g in GameObject.FindGameObjectsWithTag(tag))
+					{
+						p = Camera.main.WorldToScreenPoint(g.transform.position);
+						if (p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height)
+							sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0} {1} at {2:0} {3:0}", tag, g.name, p.x, p.y));
+					}
 			}
 			return sb.ToString();
+		}
+
+		/// <summary>An exGUIButton or UIButton, or a menu button whose script takes the UI's click.</summary>
+		static bool IsButton(GameObject g)
+		{
+			if (g.GetComponent<exGUIButton>() || g.GetComponent<UIButton>()) return true;
+			MonoBehaviour b = g.GetComponent<MonoBehaviour>();
+			return b && (b.GetType().GetMethod("OnClick") != null || b.GetType().GetMethod("ClickAnimationFinished") != null);
 		}
 
 		public void Quit()
