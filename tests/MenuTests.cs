@@ -13,7 +13,6 @@ public class MenuTests
 		{
 			game.host.Scene("Options");
 			game.host.Scene("MainMenu");
-			game.Frames(1);
 			Assert.Single(Engine.Live(), g => g.name == "MusicManager");
 			Assert.Single(Engine.Live(), g => g.name == "IncentivizedAdManager");
 			Assert.Equal("offline", TestGame.Text("CoinsLabel"));
@@ -68,7 +67,6 @@ public class MenuTests
 		using (var game = new TestGame("Ann"))
 		{
 			game.host.Scene("Options");
-			game.Frames(1);
 			Assert.Equal(0.75f, TestGame.Find("MusicSlider").GetComponent<UISlider>().sliderValue);
 			Assert.True(TestGame.Find("FBScoreOnButton"));
 			Assert.False(TestGame.Find("FBScoreOffButton"));
@@ -184,7 +182,6 @@ public class MenuTests
 					AchievementsManager.CompleteAchievement("grp.acv_" + id + "_" + tier, 100);
 			AchievementsManager.CompleteAchievement("mission_10apples", 100);
 			game.host.Scene("Achievements");
-			game.Frames(1);
 			// 12 of the 39 achievements; missions do not count
 			Assert.Equal("31%", TestGame.Text("LabelCompleteness"));
 			Assert.Equal(92, TestGame.Find("GFX_ChartBG").GetComponent<exSprite>().width);
@@ -197,7 +194,6 @@ public class MenuTests
 		using (var game = new TestGame("Ann"))
 		{
 			game.host.Scene("BuyCoinsScene");
-			game.Frames(1);
 			Assert.True(TestGame.Find("NoPurchasesLabel"));
 			Assert.False(TestGame.Find("ShopElements"));
 			Assert.False(TestGame.Find("LoadingLabel"));
@@ -211,18 +207,15 @@ public class MenuTests
 		using (var game = new TestGame("Ann"))
 		{
 			game.host.Scene("LevelSelection");
-			game.Frames(1);
 			Assert.True(GameStateManager.GetLevelUnlocked(0));
 			Assert.False(GameStateManager.GetLevelUnlocked(1));
 			GameStateManager.UnlockLevel(1);
 			game.host.Player("Bob");
 			game.host.Scene("LevelSelection");
-			game.Frames(1);
 			Assert.True(GameStateManager.GetLevelUnlocked(0));
 			Assert.False(GameStateManager.GetLevelUnlocked(1));
 			game.host.Player("Ann");
 			game.host.Scene("LevelSelection");
-			game.Frames(1);
 			Assert.True(GameStateManager.GetLevelUnlocked(1));
 		}
 	}
@@ -250,7 +243,6 @@ public class MenuTests
 			wide.Frames(10);
 			Assert.NotEqual(angle, TestGame.Find("ChiliEye").transform.localEulerAngles.z);
 			wide.host.Scene("Hiscores");
-			wide.Frames(1);
 			Assert.Equal(720, TestGame.Find("Background").transform.localScale.x, 1);
 			Assert.False(TestGame.Find("GCButton"));
 		}

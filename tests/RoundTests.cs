@@ -10,7 +10,6 @@ public class RoundTests
 	{
 		var game = new TestGame(player);
 		game.host.Scene("Game");
-		game.Frames(2);
 		return game;
 	}
 

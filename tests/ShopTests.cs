@@ -19,7 +19,7 @@ public class ShopTests
 			IncentivizedAdManager.SyncCurrency();
 			Assert.True(game.RunUntil(() => !CurrencyManager.IsCurrencyBusy(), 120));
 		}
-		if (scene != null) { game.host.Scene(scene); game.Frames(2); }
+		if (scene != null) game.host.Scene(scene);
 		return game;
 	}
 
@@ -38,7 +38,6 @@ public class ShopTests
 			game.Frames(1);
 			Assert.Equal("0", TestGame.Text("CoinsLabel"));
 			game.host.Scene("Game");
-			game.Frames(2);
 			RoundTests.ClearPlatforms();
 			game.host.Tap(320, 300);
 			Assert.True(game.RunUntil(() => GameplayManager.instance.jumper.mVelocityY < -100, 200));
@@ -134,7 +133,6 @@ public class ShopTests
 		{
 			SaveManager.SetInt(SaveManager.KEY_TOP_HEIGHT_STAT, 25000);
 			game.host.Scene("UpgradeShopMenu");
-			game.Frames(2);
 			Assert.True(TestGame.Find("BoostBuyButton10k"));
 			Assert.True(TestGame.Find("BoostBuyButton20k"));
 			Assert.False(TestGame.Find("BoostBuyButton30k"));
@@ -149,7 +147,6 @@ public class ShopTests
 			Assert.Equal(200, CurrencyManager.GetCurrencyAmmount());
 
 			game.host.Scene("Game");
-			game.Frames(2);
 			RoundTests.ClearPlatforms();
 			game.host.Tap(320, 300);
 			Jumper j = GameplayManager.instance.jumper;
@@ -179,14 +176,12 @@ public class ShopTests
 			Assert.True(TestGame.Find("EggBuyButton").GetComponent<exGUIButton>().isDisabled);
 
 			game.host.Scene("Game");
-			game.Frames(2);
 			Jumper j = GameplayManager.instance.jumper;
 			Assert.True(j.isClothEasterBunny);
 			Assert.True(j.easterBunnyNode.gameObject.active);
 			Assert.False(j.pHairSprite.gameObject.active);
 
 			game.host.Scene("UpgradeShopMenu");
-			game.Frames(2);
 			game.host.Press("BunnyTakeOffButton");
 			game.Frames(1);
 			Assert.True(TestGame.Find("BunnyEquipButton"));
@@ -203,7 +198,6 @@ public class ShopTests
 			SaveManager.SetInt(SaveManager.KEY_INSTANT_SPRING, 1);
 			SaveManager.SetInt(SaveManager.KEY_INSTANT_WINGS, 1);
 			game.host.Scene("Game");
-			game.Frames(2);
 			Assert.Equal("wings2", TestGame.Find("ItemButton0").GetComponent<exSprite>().spriteName);
 			Assert.Equal("spring_titan", TestGame.Find("ItemButton1").GetComponent<exSprite>().spriteName);
 			Assert.Equal("first_aid_kit", TestGame.Find("ItemButton2").GetComponent<exSprite>().spriteName);
@@ -293,7 +287,6 @@ public class ShopRuleTests
 			SaveManager.SetInt(SaveManager.KEY_INSTANT_DIET_PILL, 1);
 			SaveManager.SetInt(SaveManager.KEY_INSTANT_WINGS, 1);
 			game.host.Scene("UpgradeShopMenu");
-			game.Frames(2);
 			InGameShopRow wings = RowOf("wings upgrade"), chili = RowOf("chili upgrade"), rockets = RowOf("rocket upgrade");
 			Assert.True(wings.icon2.gameObject.active && !wings.icon1.gameObject.active);
 			Assert.True(chili.icon3.gameObject.active && !chili.icon2.gameObject.active);

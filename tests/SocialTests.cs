@@ -14,7 +14,6 @@ public class SocialTests
 	static void LoseARound(TestGame game)
 	{
 		game.host.Scene("Game");
-		game.Frames(2);
 		MenuTests.LoseARound(game);
 	}
 
@@ -30,12 +29,10 @@ public class SocialTests
 			Assert.Equal("Ann", FacebookiOSManager.GetUserName());
 			Assert.Contains("[facebook] logged in as Ann", game.Output());
 			game.host.Scene("MainMenu");
-			game.Frames(1);
 			Assert.False(TestGame.Find("FBLoginButton"));
 			game.host.Press("FBLogoutButton");
 			Assert.False(FacebookiOSManager.IsLoggedIn());
 			game.host.Scene("MainMenu");
-			game.Frames(1);
 			Assert.True(TestGame.Find("FBLoginButton"));
 		}
 		using (var offline = new TestGame("Ann", offline: true))
