@@ -175,6 +175,7 @@ public class FacebookiOSManager : MonoBehaviour
 		if (error != null)
 		{
 			UnityEngine.Debug.Log("GetCurrentUserComplete error " + error);
+			loginFailed = true;
 			return ;
 		}
 		
@@ -188,6 +189,7 @@ public class FacebookiOSManager : MonoBehaviour
 			UnityEngine.Debug.Log("GetCurrentUserComplete error " + errorData["message"]);
 			Logout();
 			userData = "me error " + errorData["message"];
+			loginFailed = true;
 		}
 		
 		object id = staticHaystack["id"];
@@ -245,8 +247,8 @@ public class FacebookiOSManager : MonoBehaviour
 		{
 			if (w.text == "true")
 			{
+				myScore = _score;
 			}
-			myScore = _score;
 			response = "Post Score: " + w.text;
 			UnityEngine.Debug.Log(response);
 		}

@@ -31,7 +31,7 @@ public class FallingStone : MonoBehaviour {
 		mVelocity += mAcceleration * Time.deltaTime;
 		myTransform.position += new Vector3(0,-mVelocity*Time.deltaTime,0);
 		
-		myTransform.RotateAround (Vector3.forward, 10*Time.deltaTime);
+		myTransform.RotateAround (Vector3.forward, mRotationSign*10*Time.deltaTime);
 	}
 	
 	public virtual float GetHeightOffset() {

@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Scales the sprite uniformly so it covers the screen. The side that matches is pinned to the
-/// screen and the other side overflows.
+/// Scales the sprite uniformly so it covers the screen (or fitToSize). The side that matches is
+/// pinned to it and the other side overflows.
 /// </summary>
 [Serializable]
 public class FitExSpriteScale : MonoBehaviour
@@ -28,13 +28,13 @@ public class FitExSpriteScale : MonoBehaviour
         // (0.56) and sprite 640x960 (0.67) match on height, a factor of about 1.19.
         if (num3 > num4)
         {
-            float num5 = Config.screenWidth / exSprite.width;
+            float num5 = num / exSprite.width;
             exSprite.width *= num5;
             exSprite.height *= num5;
         }
         else
         {
-            float num5 = Config.screenHeight / exSprite.height;
+            float num5 = num2 / exSprite.height;
             exSprite.width *= num5;
             exSprite.height *= num5;
         }

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Sizes a UITexture to cover the screen, using the transform scale as its pixel size.
+/// Sizes a UITexture to cover the screen (or fitToSize), using the transform scale as its pixel size.
 /// </summary>
 [Serializable]
 public class FitUITextureScale : MonoBehaviour
@@ -39,13 +39,13 @@ public class FitUITextureScale : MonoBehaviour
         float num4 = base.transform.localScale.x / base.transform.localScale.y;
         if (num3 > num4)
         {
-            float num5 = Config.screenWidth / base.transform.localScale.x;
+            float num5 = num / base.transform.localScale.x;
             // Vector3 times float also scales z, so z is multiplied by the same factor.
             base.transform.localScale *= num5;
         }
         else
         {
-            float num5 = Config.screenHeight / base.transform.localScale.y;
+            float num5 = num2 / base.transform.localScale.y;
             base.transform.localScale *= num5;
         }
     }

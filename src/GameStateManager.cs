@@ -36,8 +36,7 @@ public class GameStateManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A fresh unlock only writes the key and saves. lastUnlocked changes only when the level was
-    /// already unlocked.
+    /// A fresh unlock writes the key and saves. lastUnlocked becomes the level either way.
     /// </summary>
     public static void UnlockLevel(int _level)
     {
@@ -48,6 +47,7 @@ public class GameStateManager : MonoBehaviour
         {
             PlayerPrefs.SetInt(key, 1);
             PlayerPrefs.Save();
+            GameStateManager.lastUnlocked = _level;
         }
         else
         {
@@ -111,6 +111,7 @@ public class GameStateManager : MonoBehaviour
             }
             else
             {
+                GameStateManager.levels[i] = 0;
                 GameStateManager.lastUnlocked = i;
             }
         }

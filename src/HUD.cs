@@ -41,6 +41,7 @@ public class HUD : MonoBehaviour
 	public void Start ()
 	{
 		instance = this;		
+		myTransform = transform;
 		// Full bar widths are captured once here, because Update later overwrites sprite width
 		// with the scaled value.
 		lifeBarWidth = lifeBarSprite.width;
@@ -145,9 +146,9 @@ public class HUD : MonoBehaviour
 			if(!String.IsNullOrEmpty(itemButtons[i].itemKey))
 			{
 				itemButtons[i].gameObject.SetActiveRecursively( true );
-				// Every button reads the atlas from button 1, so that button must have an atlas
-				// set.
-				itemButtons[i].sprite.SetSprite( itemButtons[1].sprite.atlas, itemButtons[i].sprite.atlas.GetIndexByName(GetNextItemSprite( 3-i )), false );
+				// Every button reads the atlas and the icon's index from button 1, so that button must
+				// have an atlas set.
+				itemButtons[i].sprite.SetSprite( itemButtons[1].sprite.atlas, itemButtons[1].sprite.atlas.GetIndexByName(GetNextItemSprite( 3-i )), false );
 				if(itemButtons[i].sprite.width>75) // scale icons
 				{
 					// Icons wider than 75 are shrunk evenly to 75 wide; a 150 wide icon gets a

@@ -1060,7 +1060,7 @@ public class Jumper : MonoBehaviour
 		if(mBloodlust || mIsIll)
 			return;
 		
-		mFaceSwitchTime = _time;
+		mFaceSwitchTime = Time.time + _time;
 		
 		mCurrentFace = _state;
 		foreach(Transform t in pFaceSprite)
@@ -1073,8 +1073,8 @@ public class Jumper : MonoBehaviour
 	
 	public virtual IEnumerator _switchFace()
 	{
-		yield return new WaitForSeconds(mFaceSwitchTime);
-		mFaceSwitchTime = 0;
+		float switchTime = mFaceSwitchTime;
+		yield return new WaitForSeconds(switchTime - Time.time);
 		
 		// A fall faster than 1600 units/s switches to the scared face when the timed face ends.
 		if(mVelocityY < -1600)
@@ -1084,9 +1084,9 @@ public class Jumper : MonoBehaviour
 		}
 		else
 		{
-			// A non-zero mFaceSwitchTime here means another face was set after this timer began.
+			// Another switch time here means another face was set after this timer began.
 			// In that case this timer does not force the face back to neutral.
-			if(mCurrentFace != FACE_NEUTRAL && mFaceSwitchTime == 0)
+			if(mCurrentFace != FACE_NEUTRAL && mFaceSwitchTime == switchTime)
 				setCurrentFaceState(FACE_NEUTRAL, 0.0f);
 			
 		}
@@ -1340,8 +1340,8 @@ public class Jumper : MonoBehaviour
 	{
 		float timeOfPowerup;
 		
-		Transform wingL = pWingsSprite[wingsLvl].Find("wingL");
-		Transform wingR = pWingsSprite[wingsLvl].Find("wingR");
+		Transform wingL = pWingsSprite[_forceLevel>-1 ? 2 : wingsLvl].Find("wingL");
+		Transform wingR = pWingsSprite[_forceLevel>-1 ? 2 : wingsLvl].Find("wingR");
 		
 		// An instant-item wings pickup always uses wing set 2 for 2 s at jetPower 3000. Bought
 		// wings last 1 to 6 s by level at jetPower 2000, and levels above 5 get the jet sound and

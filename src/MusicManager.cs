@@ -99,9 +99,9 @@ public class MusicManager : MonoBehaviour {
 	}
 
 	public virtual void StopLoopClip(bool _fadeOut) {
-		// While muted even a stop request is ignored, so a looping clip already playing keeps
-		// going.
+		// While muted the loop stops at once, without a fade.
 		if (isMute) {
+			clipLoopingSource.Stop();
 			return;
 		}
 		if (_fadeOut) {

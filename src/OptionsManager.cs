@@ -32,6 +32,8 @@ public class OptionsManager : MonoBehaviour {
 		// The volumes the game plays at, which MusicManager loads from PlayerPrefs.
 		var musicVol = MusicManager.instance.GetMusicVolume();
 		var sfxVol = MusicManager.instance.GetSfxVolume();
+		mMusicVolume = musicVol;
+		mSFXVolume = sfxVol;
 		// Sliders are set before the callbacks are hooked, so this first set does not write back.
 		mMusicSlider.sliderValue = musicVol;
 		mSFXSlider.sliderValue = sfxVol;

@@ -66,9 +66,8 @@ public class Overlord : MonoBehaviour
 
 			sc = 1 + 0.1f * Mathf.Sin(mAnimationTime * 4);
 			v3 = myTransform.localScale;
-			// Overwriting scale.x removes the sign set by wander, so the facing flip does not last
-			// past this frame.
-			v3.x = sc;
+			// Scale.x keeps the sign set by wander, so the facing flip lasts.
+			v3.x = v3.x < 0 ? -sc : sc;
 			myTransform.localScale = v3;
 			
 			

@@ -44,7 +44,7 @@ public class PickupableCoin : MonoBehaviour
         (
             coinPickupPSPrefab,
             transform.position,
-            Quaternion.EulerAngles(-90, 0, 0)
+            Quaternion.Euler(-90, 0, 0)
         );
         // The effect is parented to the coin's parent so it survives the coin and moves with the
         // platform, and it is removed after 2 s.

@@ -39,6 +39,7 @@ using Boo.Lang;
 	
 	public virtual void  OnBreak (){
 		int index = (int)(UnityEngine.Random.value * 100 % 4);
+		MusicManager.instance.PlayClip(jumpMushroomSounds[index]);
 		breakAnimation.Play();
 		ParticlesManager.instance.EmitParticles(ParticlesManager.instance.poisonMushroomPS, 15, transform.position);
 	}

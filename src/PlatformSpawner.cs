@@ -49,8 +49,7 @@ using Boo.Lang;
 		cameraFollow = (CameraFollowJumper)Camera.main.GetComponent(typeof(CameraFollowJumper));
 		platformsPool = new GameObjectPool(platformPrefab.gameObject, 15, InitializeGameObject, true);
 		platformsPool.PrePopulate(15);
-		// The bad pool exists only when a prefab is set; addNewBrick still spawns from it on level
-		// 1.
+		// The bad pool exists only when a prefab is set; without it addNewBrick uses the normal pool.
 		if (badPlatformPrefab) {
 			badPlatformsPool = new GameObjectPool(badPlatformPrefab.gameObject, 5, InitializeGameObject, true);
 			badPlatformsPool.PrePopulate(5);
@@ -143,7 +142,7 @@ using Boo.Lang;
 		} else {
 			mLastBrickY += mNextBrickOffset;
 			// On level 1 about one platform in seven comes from the bad pool.
-			if ((Config.currentLevel == 1) && (UnityEngine.Random.Range(0, 7) == 0)) {
+			if ((Config.currentLevel == 1) && (badPlatformsPool != null) && (UnityEngine.Random.Range(0, 7) == 0)) {
 				platform = badPlatformsPool.Spawn(Vector3.zero, Quaternion.identity).transform;
 			} else {
 				platform = platformsPool.Spawn(Vector3.zero, Quaternion.identity).transform;

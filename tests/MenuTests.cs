@@ -241,7 +241,22 @@ public class MenuTests
 			Assert.Equal(720, TestGame.Find("Background").GetComponent<exSprite>().width, 1);
 			float angle = TestGame.Find("ChiliEye").transform.localEulerAngles.z;
 			wide.Frames(10);
-			Assert.NotEqual(angle, TestGame.Find("ChiliEye").transform.localEulerAngles.z);
+			// 90 degrees a second
+			Assert.Equal(15, (TestGame.Find("ChiliEye").transform.localEulerAngles.z - angle + 360) % 360, 1);
+			// a helper given its own size fits that size, not the screen
+			GameObject sprite = new GameObject("FitSprite");
+			Host.Build.Sprite(sprite, 640, 960);
+			FitExSpriteScale fitSprite = sprite.AddComponent<FitExSpriteScale>();
+			fitSprite.fitToScreen = false;
+			fitSprite.fitToSize = new Vector2(320, 480);
+			GameObject texture = new GameObject("FitTexture");
+			texture.AddComponent<UITexture>().mainTexture = new Texture { width = 640, height = 960 };
+			FitUITextureScale fitTexture = texture.AddComponent<FitUITextureScale>();
+			fitTexture.fitToScreen = false;
+			fitTexture.fitToSize = new Vector2(320, 480);
+			wide.Frames(1);
+			Assert.Equal(320, sprite.GetComponent<exSprite>().width, 1);
+			Assert.Equal(320, texture.transform.localScale.x, 1);
 			wide.host.Scene("Hiscores");
 			Assert.Equal(720, TestGame.Find("Background").transform.localScale.x, 1);
 			Assert.False(TestGame.Find("GCButton"));

@@ -77,6 +77,19 @@ public class RoundTests
 	}
 
 	[Fact]
+	public void BeatingTheWorldsBestScorePlaysTheRecordClip()
+	{
+		using (var game = new TestGame("Ann"))
+		{
+			new WWW(game.host.server.Url + "score_update.php?score=1&category=3&userid=uWendy&nickname=Wendy");
+			game.host.Scene("Game");
+			Assert.True(game.RunUntil(() => GameplayManager.instance.worldHighScore == 1, 10));
+			MenuTests.LoseARound(game);
+			Assert.True(game.RunUntil(() => MusicManager.instance.clipSource.lastOneShot.name == "newRecord", 300));
+		}
+	}
+
+	[Fact]
 	public void TiltAndKeysSteerAndTheJumperWrapsAtTheScreenEdges()
 	{
 		using (var game = Round())
@@ -173,6 +186,14 @@ public class RoundTests
 	{
 		using (var game = Round())
 		{
+			// the chili's jingle loops until the chili ends, also when the sound is muted meanwhile
+			J.enablePowerUpChili();
+			Assert.True(MusicManager.instance.clipLoopingSource.isPlaying);
+			MusicManager.instance.isMute = true;
+			Assert.True(game.RunUntil(() => !J.isBloodlust(), 300));
+			Assert.False(MusicManager.instance.clipLoopingSource.isPlaying);
+			MusicManager.instance.isMute = false;
+
 			ClearPlatforms();
 			game.host.Tap(320, 300);
 			GameObject apple = Touch(game, PickupablesFactory.FO_APPLE);
