@@ -111,22 +111,22 @@ public class Config : MonoBehaviour
         // Loads the language and sound prefs before anything reads them.
         Config.LoadConfig();
         Application.targetFrameRate = 60;
-        float num = (float)Screen.width;
-        float num2 = (float)Screen.height;
+        float width = Screen.width;
+        float height = Screen.height;
         // Swaps the sides so the width is the shorter one, which keeps the aspect at or below 1 in
         // either orientation.
-        if (num2 < num)
+        if (height < width)
         {
-            float num3 = num;
-            num = num2;
-            num2 = num3;
+            float longerSide = width;
+            width = height;
+            height = longerSide;
         }
-        Config.screenAspect = num / num2;
+        Config.screenAspect = width / height;
         // 0.6666667 is 640/960. A narrower screen keeps width 640 and grows taller: 1080x1920
         // gives aspect 0.5625 and height about 1138. A wider screen keeps height 960: 1536x2048
         // gives aspect 0.75 and width 720.
-        float num4 = 0.6666667f;
-        if (Config.screenAspect < num4)
+        float layoutAspect = 0.6666667f;
+        if (Config.screenAspect < layoutAspect)
         {
             Config.screenWidth = 640f;
             Config.screenHeight = Config.screenWidth / Config.screenAspect;
@@ -151,8 +151,7 @@ public class Config : MonoBehaviour
         // Null default, so selectedLanguage stays null until a language has been saved.
         Config.selectedLanguage = PlayerPrefs.GetString("gameLanguage", null);
         // PlayerPrefs has no bool type, so the flag is stored as 0 or 1.
-        int @int = PlayerPrefs.GetInt("crazySounds", 0);
-        if (@int == 0)
+        if (PlayerPrefs.GetInt("crazySounds", 0) == 0)
         {
             Config.crazySoundsOn = false;
         }
@@ -270,9 +269,9 @@ public class Config : MonoBehaviour
 
     public void SetupResolution()
     {
-        int oSScreenType = Config.GetOSScreenType();
-        Debug.Log("Screen type " + oSScreenType);
-        if (oSScreenType == Config.SCREEN_IOS_480x320 || oSScreenType == Config.SCREEN_WEB_SD || oSScreenType == Config.SCREEN_ANDROID_SD)
+        int screenType = Config.GetOSScreenType();
+        Debug.Log("Screen type " + screenType);
+        if (screenType == Config.SCREEN_IOS_480x320 || screenType == Config.SCREEN_WEB_SD || screenType == Config.SCREEN_ANDROID_SD)
         {
             this.SetSDGraphics();
         }

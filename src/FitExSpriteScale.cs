@@ -14,29 +14,29 @@ public class FitExSpriteScale : MonoBehaviour
 
     public new void Start()
     {
-        exSprite exSprite = (exSprite)base.transform.GetComponent(typeof(exSprite));
-        float num = Config.screenWidth;
-        float num2 = Config.screenHeight;
+        exSprite sprite = (exSprite)base.transform.GetComponent(typeof(exSprite));
+        float targetWidth = Config.screenWidth;
+        float targetHeight = Config.screenHeight;
         if (!this.fitToScreen)
         {
-            num = this.fitToSize.x;
-            num2 = this.fitToSize.y;
+            targetWidth = this.fitToSize.x;
+            targetHeight = this.fitToSize.y;
         }
-        float num3 = num / num2;
-        float num4 = exSprite.width / exSprite.height;
+        float targetAspect = targetWidth / targetHeight;
+        float spriteAspect = sprite.width / sprite.height;
         // If the target is wider than the sprite, the width is matched. Example: screen 640x1138
         // (0.56) and sprite 640x960 (0.67) match on height, a factor of about 1.19.
-        if (num3 > num4)
+        if (targetAspect > spriteAspect)
         {
-            float num5 = num / exSprite.width;
-            exSprite.width *= num5;
-            exSprite.height *= num5;
+            float scale = targetWidth / sprite.width;
+            sprite.width *= scale;
+            sprite.height *= scale;
         }
         else
         {
-            float num5 = num2 / exSprite.height;
-            exSprite.width *= num5;
-            exSprite.height *= num5;
+            float scale = targetHeight / sprite.height;
+            sprite.width *= scale;
+            sprite.height *= scale;
         }
     }
 }

@@ -15,38 +15,36 @@ public class FitUITextureScale : MonoBehaviour
 
     public new void Start()
     {
-        UITexture uITexture = (UITexture)base.transform.GetComponent(typeof(UITexture));
-        float num = Config.screenWidth;
-        float num2 = Config.screenHeight;
+        UITexture texture = (UITexture)base.transform.GetComponent(typeof(UITexture));
+        float targetWidth = Config.screenWidth;
+        float targetHeight = Config.screenHeight;
         if (!this.fitToScreen)
         {
-            num = this.fitToSize.x;
-            num2 = this.fitToSize.y;
+            targetWidth = this.fitToSize.x;
+            targetHeight = this.fitToSize.y;
         }
         // Starts from the texture's pixel size.
-        if (uITexture)
+        if (texture)
         {
-            float x = (float)uITexture.mainTexture.width;
-            base.transform.localScale = new Vector3(x, (float)uITexture.mainTexture.height, base.transform.localScale.z);
+            base.transform.localScale = new Vector3(texture.mainTexture.width, texture.mainTexture.height, base.transform.localScale.z);
         }
         // Overrides the texture size only when both components are positive.
         if (this.customOriginalSize.x > 0f && this.customOriginalSize.y > 0f)
         {
-            float x2 = this.customOriginalSize.x;
-            base.transform.localScale = new Vector3(x2, this.customOriginalSize.y, base.transform.localScale.z);
+            base.transform.localScale = new Vector3(this.customOriginalSize.x, this.customOriginalSize.y, base.transform.localScale.z);
         }
-        float num3 = num / num2;
-        float num4 = base.transform.localScale.x / base.transform.localScale.y;
-        if (num3 > num4)
+        float targetAspect = targetWidth / targetHeight;
+        float textureAspect = base.transform.localScale.x / base.transform.localScale.y;
+        if (targetAspect > textureAspect)
         {
-            float num5 = num / base.transform.localScale.x;
+            float scale = targetWidth / base.transform.localScale.x;
             // Vector3 times float also scales z, so z is multiplied by the same factor.
-            base.transform.localScale *= num5;
+            base.transform.localScale *= scale;
         }
         else
         {
-            float num5 = num2 / base.transform.localScale.y;
-            base.transform.localScale *= num5;
+            float scale = targetHeight / base.transform.localScale.y;
+            base.transform.localScale *= scale;
         }
     }
 }
