@@ -49,9 +49,8 @@ public class GameOverMenu : MonoBehaviour
 	{
 		// Parks the menu at y 1500 until the show animation plays; Hide uses the same value so
 		// each showing starts from the same place.
-		int h = 1500;
 		Vector3 upperMenuPosition = upperMenu.localPosition;
-		upperMenuPosition.y = h;
+		upperMenuPosition.y = 1500;
 		upperMenu.localPosition = upperMenuPosition;
 	}
 	
@@ -203,9 +202,8 @@ public class GameOverMenu : MonoBehaviour
 	public virtual void  Hide ()
 	{
 		fadeBG.gameObject.SetActiveRecursively(false);
-		int h = 1500;
 		Vector3 upperMenuPosition = upperMenu.localPosition;
-		upperMenuPosition.y = h;
+		upperMenuPosition.y = 1500;
 		upperMenu.localPosition = upperMenuPosition;
 		isHidden = true;
 		mAppeared = false;
@@ -227,24 +225,24 @@ public class GameOverMenu : MonoBehaviour
 			
 		if (_scores != null)
 		{
-			int num = 0;
+			int rowIndex = 0;
 			
 			foreach(ScoreInfo scoreEntry in _scores)
 			{
 				Transform newRowTransform = (Transform)Instantiate(scoreRowPrefab, Vector3.zero, Quaternion.identity);
 				newRowTransform.parent = hiscoreTableParent;
 				// Rows sit 63 units apart, and at most five are built.
-				newRowTransform.localPosition = new Vector3(0, 0-num*63, 0);
+				newRowTransform.localPosition = new Vector3(0, 0-rowIndex*63, 0);
 				
 				InGameScoreRow rowScript = (InGameScoreRow) newRowTransform.GetComponent(typeof(InGameScoreRow));
-				rowScript.rankLabel.text = "" + (num+1);
+				rowScript.rankLabel.text = "" + (rowIndex+1);
 				rowScript.nickLabel.text = scoreEntry.nickname;
 				rowScript.scoreLabel.text = "" + scoreEntry.score;
 				rowScript.timeLabel.text = HiscoresTable.GetTimeString(scoreEntry.timeNow - scoreEntry.time);
 				
-				num++;
+				rowIndex++;
 				
-				if (num >= 5)
+				if (rowIndex >= 5)
 				{
 					break;
 				}

@@ -111,25 +111,25 @@ public class HiscoresTable : MonoBehaviour
     /// </summary>
     public static string GetTimeString(int _interval)
     {
-        string result = "few seconds ago";
-        string text = " min ago";
-        string text2 = " hour ago";
-        string text3 = " hours ago";
-        string text4 = " day ago";
-        string text5 = " days ago";
-        string result2;
-        if ((float)_interval > 0f)
+        string fewSecondsAgo = "few seconds ago";
+        string minAgo = " min ago";
+        string hourAgo = " hour ago";
+        string hoursAgo = " hours ago";
+        string dayAgo = " day ago";
+        string daysAgo = " days ago";
+        string result;
+        if (_interval > 0)
         {
-            int num = (int)((float)_interval / 86400f);
-            int num2 = (int)((float)_interval / 3600f);
-            int num3 = (int)((float)_interval / 60f);
-            result2 = ((num == 0) ? ((num2 == 0) ? ((num3 != 0) ? (num3 + text) : result) : ((num2 == 1) ? (num2 + text2) : (num2 + text3))) : ((num == 1) ? (num + text4) : (num + text5)));
+            int days = (int)(_interval / 86400f);
+            int hours = (int)(_interval / 3600f);
+            int minutes = (int)(_interval / 60f);
+            result = ((days == 0) ? ((hours == 0) ? ((minutes != 0) ? (minutes + minAgo) : fewSecondsAgo) : ((hours == 1) ? (hours + hourAgo) : (hours + hoursAgo))) : ((days == 1) ? (days + dayAgo) : (days + daysAgo)));
         }
         else
         {
-            result2 = string.Empty;
+            result = string.Empty;
         }
-        return result2;
+        return result;
     }
 
     public void Update()
@@ -151,14 +151,12 @@ public class HiscoresTable : MonoBehaviour
     {
         if (_scores != null)
         {
-            IEnumerator enumerator = _scores.GetEnumerator();
-            while (enumerator.MoveNext())
+            foreach (ScoreInfo scoreInfo in _scores)
             {
-                ScoreInfo scoreInfo = (ScoreInfo)enumerator.Current;
-                Transform transform = (Transform)UnityEngine.Object.Instantiate(this.scoreRowPrefab, Vector3.zero, Quaternion.identity);
-                transform.parent = base.transform;
-                transform.localPosition = new Vector3(0f, this.firstRowOffset - (float)this.rowsCount * this.rowOffset, 0f);
-                HiscoreRow hiscoreRow = (HiscoreRow)transform.GetComponent(typeof(HiscoreRow));
+                Transform row = (Transform)UnityEngine.Object.Instantiate(this.scoreRowPrefab, Vector3.zero, Quaternion.identity);
+                row.parent = base.transform;
+                row.localPosition = new Vector3(0f, this.firstRowOffset - this.rowsCount * this.rowOffset, 0f);
+                HiscoreRow hiscoreRow = (HiscoreRow)row.GetComponent(typeof(HiscoreRow));
                 // The rank carries on across pages: on page index 1, row 0 shows 26.
                 hiscoreRow.rankLabel.text = string.Empty + (this.currentPage * this.scoresPerPage + this.rowsCount + 1);
                 hiscoreRow.nickLabel.text = scoreInfo.nickname;
@@ -177,12 +175,10 @@ public class HiscoresTable : MonoBehaviour
     {
         // Rows are found by tag, so the row prefab must carry the "HiscoreRow" tag. Destroy takes
         // effect at the end of the frame.
-        GameObject[] array = GameObject.FindGameObjectsWithTag("HiscoreRow");
-        GameObject[] array2 = array;
-        for (int i = 0; i < array2.Length; i++)
+        GameObject[] rows = GameObject.FindGameObjectsWithTag("HiscoreRow");
+        for (int i = 0; i < rows.Length; i++)
         {
-            GameObject obj = array2[i];
-            UnityEngine.Object.Destroy(obj);
+            UnityEngine.Object.Destroy(rows[i]);
         }
         // Resets the count so the next rows start again at firstRowOffset.
         this.rowsCount = 0;

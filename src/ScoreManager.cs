@@ -296,7 +296,7 @@ public class ScoreManager : MonoBehaviour
     public static bool ShouldPostScoreToFacebook()
     {
         int shouldPost = PlayerPrefs.GetInt("FirstFBPost", -1);
-        return (shouldPost == 1) ? true : false;
+        return shouldPost == 1;
     }
 
 	/// <summary>
@@ -310,8 +310,7 @@ public class ScoreManager : MonoBehaviour
         if (wwwGet != null)
             yield break;
 
-        string url = null;
-        url = Config.fbScriptsServerUrl + "score_get.php?count=" + _pageSize + "&start=" + (_page * _pageSize) + "&category=" + _category + "&when=" + _when;
+        string url = Config.fbScriptsServerUrl + "score_get.php?count=" + _pageSize + "&start=" + (_page * _pageSize) + "&category=" + _category + "&when=" + _when;
 
         wwwGet = new WWW(url);
         yield return wwwGet;
@@ -352,8 +351,7 @@ public class ScoreManager : MonoBehaviour
         if (wwwGet != null)
             yield break;
         
-        string url = null;
-		url = Config.fbScriptsServerUrl + "score_get.php?userid=" + userId + "&category=" + _category;
+        string url = Config.fbScriptsServerUrl + "score_get.php?userid=" + userId + "&category=" + _category;
         
 		wwwGet = new WWW(url);
 		yield return wwwGet;
@@ -403,11 +401,11 @@ public class ScoreManager : MonoBehaviour
         {
 			ScoreInfo scoreInfo = ((ScoreInfo)(ScriptableObject.CreateInstance(typeof(ScoreInfo))));
 			
-			scoreInfo.score = (int)int.Parse(scoreData["score"] as string);
+			scoreInfo.score = int.Parse(scoreData["score"] as string);
 			scoreInfo.nickname = scoreData["nickname"] as string;
 			scoreInfo.userid = scoreData["userid"] as string;
-			scoreInfo.category = (int)int.Parse(scoreData["category"] as string);
-			scoreInfo.time = (int)int.Parse(scoreData["time"] as string);
+			scoreInfo.category = int.Parse(scoreData["category"] as string);
+			scoreInfo.time = int.Parse(scoreData["time"] as string);
 			scoreInfo.timeNow = timeNow;
 			
 			list.Add(scoreInfo);
