@@ -399,8 +399,8 @@ static public System.Collections.IEnumerator _PostFBAchievement(string _achievem
 	static public UnityScript.Lang.Array ParseFBUnlockedAchievements(string _jsonString)
 	{
 		// deofrmat the json response into a key value dictionary.
-		var V = Json2.Deserialize(_jsonString) as Dictionary<string, System.Object>;
-		List<System.Object> data = V["data"] as List<System.Object>;
+		var parsed = Json2.Deserialize(_jsonString) as Dictionary<string, System.Object>;
+		List<System.Object> data = parsed["data"] as List<System.Object>;
 		var retArray = new UnityScript.Lang.Array();
 		
 		foreach (Dictionary<string, System.Object> element in data) {
@@ -427,13 +427,13 @@ static public System.Collections.IEnumerator _PostFBAchievement(string _achievem
 	static public UnityScript.Lang.Array ParseFBAchievements(string _jsonString)
 	{
 		// deofrmat the json response into a key value dictionary.
-		var V = Json2.Deserialize(_jsonString) as Dictionary<string, System.Object>;
-		List<System.Object> data = V["data"] as List<System.Object>;
+		var parsed = Json2.Deserialize(_jsonString) as Dictionary<string, System.Object>;
+		List<System.Object> data = parsed["data"] as List<System.Object>;
 		var retArray = new UnityScript.Lang.Array();
 
 		foreach (Dictionary<string, System.Object> element in data) {
 			Dictionary<string, System.Object> application = element["application"] as Dictionary<string, System.Object>;
-			var V3 = element["data"] as Dictionary<string, System.Object>;
+			var achievementData = element["data"] as Dictionary<string, System.Object>;
 			List<System.Object> image = element["image"] as List<System.Object>;
 			
 			Dictionary<string, System.Object> imageData = null;
@@ -449,7 +449,7 @@ static public System.Collections.IEnumerator _PostFBAchievement(string _achievem
 			newAchievement.description = element["description"] as string;
 			newAchievement.id = element["id"] as string;
 			// Points come from the nested "data" object, not from the element itself.
-			newAchievement.points = Convert.ToInt32(V3["points"]);
+			newAchievement.points = Convert.ToInt32(achievementData["points"]);
 			newAchievement.appId = application["id"] as string;
 			if (imageData!=null)
 				newAchievement.imageUrl = imageData["url"] as string;

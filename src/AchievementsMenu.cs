@@ -9,11 +9,11 @@ public class AchievementsMenu : MonoBehaviour
     public void Update()
     {
         float overallProgress = Achievements.overallProgress;
-        exSpriteFont component = GameObject.Find("LabelCompleteness").GetComponent<exSpriteFont>();
-        exSprite component2 = GameObject.Find("GFX_ChartBG").GetComponent<exSprite>();
+        exSpriteFont completenessLabel = GameObject.Find("LabelCompleteness").GetComponent<exSpriteFont>();
+        exSprite chartBar = GameObject.Find("GFX_ChartBG").GetComponent<exSprite>();
         // Shown as a whole percent: progress 0.456 becomes 46%.
-        component.text = Math.Round((double)overallProgress * 100.0, 0) + "%";
+        completenessLabel.text = Math.Round(overallProgress * 100.0, 0) + "%";
         // Chart bar width grows with progress from 0 to 300, so progress 0.5 gives width 150.
-        component2.width = (float)Math.Round((double)overallProgress * 300.0, 0);
+        chartBar.width = (float)Math.Round(overallProgress * 300.0, 0);
     }
 }

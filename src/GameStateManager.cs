@@ -42,8 +42,7 @@ public class GameStateManager : MonoBehaviour
     {
         string key = GameStateManager.userId + "_level_unlocked_" + _level;
         // GetInt returns 0 for a missing key, so a level that was never stored reads as locked.
-        int num = PlayerPrefs.GetInt(key);
-        if (num == 0)
+        if (PlayerPrefs.GetInt(key) == 0)
         {
             PlayerPrefs.SetInt(key, 1);
             PlayerPrefs.Save();
@@ -58,17 +57,7 @@ public class GameStateManager : MonoBehaviour
     public static bool GetLevelUnlocked(int _level)
     {
         string key = GameStateManager.userId + "_level_unlocked_" + _level;
-        int num = PlayerPrefs.GetInt(key);
-        int num2;
-        if (num == 0)
-        {
-            num2 = 0;
-        }
-        else
-        {
-            num2 = 1;
-        }
-        return num2 != 0;
+        return PlayerPrefs.GetInt(key) != 0;
     }
 
     public static void IncrementRunCounter()
@@ -92,16 +81,14 @@ public class GameStateManager : MonoBehaviour
     {
         GameStateManager.runCount = PlayerPrefs.GetInt(GameStateManager.userId + "_game_run_count");
         string key = GameStateManager.userId + "_level_unlocked_0";
-        int @int = PlayerPrefs.GetInt(key, 0);
-        if (@int == 0)
+        if (PlayerPrefs.GetInt(key, 0) == 0)
         {
             GameStateManager.UnlockLevel(0);
         }
         GameStateManager.lastUnlocked = 0;
         for (int i = 0; i < Config.levelsCount; i++)
         {
-            int int2 = PlayerPrefs.GetInt(GameStateManager.userId + "_level_unlocked_" + i);
-            if (int2 == 0)
+            if (PlayerPrefs.GetInt(GameStateManager.userId + "_level_unlocked_" + i) == 0)
             {
                 if (i == 0)
                 {

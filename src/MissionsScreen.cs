@@ -48,8 +48,8 @@ public class MissionsScreen : MonoBehaviour
 	public virtual void ClearMenu ()
 	{
 		var tagGameObjectArray = GameObject.FindGameObjectsWithTag("InGameMissionItem");
-		foreach (GameObject opponent in tagGameObjectArray)
-						GameObject.Destroy(opponent);
+		foreach (GameObject missionItem in tagGameObjectArray)
+						GameObject.Destroy(missionItem);
 	}
 	
 	/// <summary>

@@ -18,19 +18,14 @@ public class ProfileManager : MonoBehaviour
 	
 	public static void LoadProfiles()
 	{
-		if ((object)profiles == null)
+		if (profiles == null)
 			profiles = new UnityScript.Lang.Array();
 		
 		((System.Collections.CollectionBase)profiles).Clear();
 		
-		int i;
-		int refreshCount = 0;
+		int profileCount = PlayerPrefs.GetInt("ProfileCount", 0);
 		
-		if (refreshCount == 0)
-			refreshCount = PlayerPrefs.GetInt("ProfileCount", 0);
-		
-		i = 0;
-		for (; i < refreshCount; i++) {
+		for (int i = 0; i < profileCount; i++) {
 			string profile = PlayerPrefs.GetString("Profile" + i, null);
 			if (String.IsNullOrEmpty(profile))
 				continue;
@@ -61,7 +56,7 @@ public class ProfileManager : MonoBehaviour
 			i++;
 		}
 		
-		int tid = ((System.Collections.CollectionBase)profiles).Count;
+		int newIndex = ((System.Collections.CollectionBase)profiles).Count;
 		profiles.Add(_name);
 		
 		i = 0;
@@ -73,7 +68,7 @@ public class ProfileManager : MonoBehaviour
 		
 		PlayerPrefs.SetInt("ProfileCount", ((System.Collections.CollectionBase)profiles).Count);
 		PlayerPrefs.Save();
-		return tid;
+		return newIndex;
 	}
 	
 	public static UnityScript.Lang.Array GetProfilesArray()

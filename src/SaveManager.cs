@@ -192,9 +192,7 @@ public class SaveManager : MonoBehaviour
 	/// </summary>
 	public static void LoadSaveData()
 	{
-        string json = null;
-		if(string.IsNullOrEmpty(json))
-			json = PlayerPrefs.GetString(SAVE_KEY + userId, null);
+        string json = PlayerPrefs.GetString(SAVE_KEY + userId, null);
 
 		if(string.IsNullOrEmpty(json))
 		{

@@ -19,10 +19,8 @@ public class SelectPlayerWindow : MonoBehaviour {
 		// Items are cleared first so a refresh never leaves stale or duplicate names in the list.
 		profileSelection.items.Clear();
 		UnityScript.Lang.Array profileNames = ProfileManager.GetProfilesArray();
-		string buffer;
 		foreach (string profileName in profileNames) {
-			buffer = profileName;
-			profileSelection.items.Add(buffer);
+			profileSelection.items.Add(profileName);
 		}
 		// A negative index means no current profile, so the selection is left as it is.
 		if (ProfileManager.GetCurrentProfileIndex() >= 0) {
