@@ -539,11 +539,11 @@ public class Jumper : MonoBehaviour
 			mult = -1;
 		
 		// The game is locked to portrait, where left/right tilt is the x axis.
-		float ttt = Input.acceleration.x;
+		float tilt = Input.acceleration.x;
 		
 		// The tilt value is scaled by 15*480 = 7200, so a full tilt of 1.0 gives 7200 units/s². A
 		// held key overrides tilt with a fixed 1800. Inverted steering flips both.
-		mAccelerationX = 15 * 480 * mult * (ttt);
+		mAccelerationX = 15 * 480 * mult * tilt;
 		
 		if(Input.GetKey("left") || Input.GetKey("a"))
 			mAccelerationX = -mult * 1800.0f;
@@ -717,10 +717,8 @@ public class Jumper : MonoBehaviour
 							
 			mVelocityX -= mVelocityX * airResFactor;
 			
-			float mulSpeed=mVelocityX;
-			
-			pHairSprite.rotation = Quaternion.AngleAxis(mulSpeed* 0.05f, Vector3.forward);
-			pHandLSprtite.rotation = Quaternion.AngleAxis(transform.localRotation.eulerAngles.z + mulSpeed * 0.05f, Vector3.forward);
+			pHairSprite.rotation = Quaternion.AngleAxis(mVelocityX * 0.05f, Vector3.forward);
+			pHandLSprtite.rotation = Quaternion.AngleAxis(transform.localRotation.eulerAngles.z + mVelocityX * 0.05f, Vector3.forward);
 			pHandRSprtite.rotation = pHandLSprtite.rotation;
 			
 			if(isClothEasterEgg)
@@ -923,10 +921,10 @@ public class Jumper : MonoBehaviour
 				ParticlesManager.instance.EmitParticles(ParticlesManager.instance.jumpDust1PS, 20, transform.position);
 				ParticlesManager.instance.EmitParticles(ParticlesManager.instance.jumpDust2PS, 20, transform.position);
 				
-				float minJumpSpeed = JUMP_SPEED * maxJumpSpeed[mCurrentFatState];
+				float springJumpSpeed = JUMP_SPEED * maxJumpSpeed[mCurrentFatState];
 				
-				if(_speed.magnitude < minJumpSpeed)
-					mCalculatedJumpSpeed = _speed.normalized * minJumpSpeed;
+				if(_speed.magnitude < springJumpSpeed)
+					mCalculatedJumpSpeed = _speed.normalized * springJumpSpeed;
 			}
 			
 			jumpCallSelector();
@@ -1372,9 +1370,7 @@ public class Jumper : MonoBehaviour
 			
 			jetPower=2000;
 			
-			int purchase=upgradeLevelWings;
-			
-			if(purchase <= 5)
+			if(upgradeLevelWings <= 5)
 				MusicManager.instance.PlayClip(mWingsPowerupSound);
 			else
 			{

@@ -58,7 +58,7 @@ public class PickupableCoin : MonoBehaviour
             k = 5;
 
         // The payout is k plus 1..5, e.g. a roll of 37 gives 37%5 = 2, so 2+2+1 = 5 for k = 2.
-        int money = (int)(k + (int)(Random.value * 100) % 5 + 1);
+        int money = k + (int)(Random.value * 100) % 5 + 1;
 
         _jumper.catchMoney(money);
         _jumper.showFloatingSign

@@ -79,9 +79,9 @@ public class PickupableFood : MonoBehaviour
 		}
 		mAnimationTime += Time.deltaTime;
 		// Bob of plus or minus 10 units at 3 rad/s and sway of plus or minus 8 degrees at 4 rad/s.
-		float mYOffset = Mathf.Sin(mAnimationTime * 3);
+		float yOffset = Mathf.Sin(mAnimationTime * 3);
 		spriteNode.eulerAngles = new Vector3(0, 0, 8 * Mathf.Sin(mAnimationTime * 4));
-		spriteNode.localPosition = new Vector3(0, 10 * mYOffset, 0);
+		spriteNode.localPosition = new Vector3(0, 10 * yOffset, 0);
 	}
 
 	public virtual void OnPickup(Jumper _jumper)
@@ -109,7 +109,7 @@ public class PickupableFood : MonoBehaviour
 
 		// The remainder of a value in [0,100) by 3 lies in [0,3), so the coin value is 1, 2 or 3;
 		// for example 0.47 gives 47 % 3 = 2, plus 1 = 3.
-		int value = (int)((float)(100 * UnityEngine.Random.value % 3) + (float)1);
+		int value = (int)(100 * UnityEngine.Random.value % 3 + 1);
 		_jumper.catchMoney(value);
 		_jumper.showFloatingSign(null, "+" + value, new Color(0.87f, 0.87f, 0.13f, 1), _jumper.transform.position);
 
@@ -199,7 +199,7 @@ public class PickupableFood : MonoBehaviour
 		{
 			MusicManager.instance.PlayClip(goodPickupSound);
 			_jumper.eatHealthyFood(fatFactor, calories);
-			_jumper.showFloatingSign("waga minus", ("+" + scorePts).ToString(), new Color(1, 1, 0, 1), _jumper.transform.position);
+			_jumper.showFloatingSign("waga minus", "+" + scorePts, new Color(1, 1, 0, 1), _jumper.transform.position);
 			_jumper.addScore(scorePts);
 		}
 		else

@@ -34,11 +34,11 @@ public class PickupablePowerup : MonoBehaviour
 	{
 		mAnimationTime += Time.deltaTime;
 
-		float mYOffset = Mathf.Sin(mAnimationTime * 3);
+		float yOffset = Mathf.Sin(mAnimationTime * 3);
 
 		spriteNode.eulerAngles = new Vector3(0, 0, 8 * Mathf.Sin(mAnimationTime * 4));
 
-		spriteNode.localPosition = new Vector3(startPos.x, startPos.y + 10 * mYOffset, startPos.z);
+		spriteNode.localPosition = new Vector3(startPos.x, startPos.y + 10 * yOffset, startPos.z);
 	}
 
 	public virtual void OnPickup(Jumper _jumper)

@@ -92,7 +92,7 @@ public class PlatformFlower : MonoBehaviour
 	public virtual void OnBreak()
 	{
 		// Gives an index from 0 to 3; jumpFlowerSounds needs at least four clips.
-		int randomFlowerSound = (int)((float)(UnityEngine.Random.value * 100) % (float)4);
+		int randomFlowerSound = (int)(UnityEngine.Random.value * 100 % 4);
 		MusicManager.instance.PlayClip(jumpFlowerSounds[randomFlowerSound]);
 		breakAnimation.Play();
 		flowersPS.Emit(15);

@@ -62,14 +62,14 @@ using Boo.Lang;
 	
 	public virtual void  DestroyPlatform ( GameObject _obj  ){
 		_obj.transform.parent = null;
-		Platform o = (Platform)_obj.GetComponent(typeof(Platform));
-		platformsList.Remove(o);
+		Platform platform = (Platform)_obj.GetComponent(typeof(Platform));
+		platformsList.Remove(platform);
 		// A platform goes back to the pool it came from, decided by GetIsBad.
-		if (!o.GetIsBad()) {
-			o.mIsPredefined = false;
+		if (!platform.GetIsBad()) {
+			platform.mIsPredefined = false;
 			platformsPool.Unspawn(_obj);
 		} else {
-			o.mIsPredefined = false;
+			platform.mIsPredefined = false;
 			badPlatformsPool.Unspawn(_obj);
 		}
 	}
@@ -92,7 +92,7 @@ using Boo.Lang;
 	}
 	
 	public virtual void  addNewBrick (){
-		bool shouldSpawnPreferences = true;
+		bool shouldSpawnPredefined = true;
 		// Finds the last threshold not above mLastBrickY; when mLastBrickY exceeds every entry the
 		// loop ends with the last index.
 		for (int i = 0; i < mPredefBricksHeights.Length; i++) {
@@ -110,18 +110,18 @@ using Boo.Lang;
 			// off; other bands follow spawningMonstersEnabled.
 			if (mPredefBricksHeights[mHeightsIter] < 0) {
 				if (SaveManager.GetInt(SaveManager.KEY_TUTORIAL_ENABLED, 1) == 0) {
-					shouldSpawnPreferences = false;
+					shouldSpawnPredefined = false;
 				}
 			} else {
-				shouldSpawnPreferences = spawningMonstersEnabled;
+				shouldSpawnPredefined = spawningMonstersEnabled;
 			}
 		} else {
-			shouldSpawnPreferences = false;
+			shouldSpawnPredefined = false;
 		}
 		Transform platform = null;
 		// A preset needs the platform to be strictly above its threshold and at least 5000 units
 		// above the previous preset.
-		if (shouldSpawnPreferences && (mLastBrickY > mPredefBricksHeights[mHeightsIter]) && !((mLastBrickY - mLastPredefSpawnHeight) < 5000)) {
+		if (shouldSpawnPredefined && (mLastBrickY > mPredefBricksHeights[mHeightsIter]) && !((mLastBrickY - mLastPredefSpawnHeight) < 5000)) {
 			GameObject[] curBrickPredefArray = getCurrentPredefArray(mPredefBricksHeights[mHeightsIter]);
 			int index = UnityEngine.Random.Range(0, curBrickPredefArray.Length);
 			Debug.Log("len " + curBrickPredefArray.Length + " rand " + index);
@@ -181,40 +181,40 @@ using Boo.Lang;
 			if (Config.currentLevel == 1) {
 				mPlatformOffset = ((Platform)platform.gameObject.GetComponent(typeof(Platform))).GetSprite().height;
 			}
-			ESpawnType val = objectSpawn.spawnObject(mLastBrickY);
+			ESpawnType spawnType = objectSpawn.spawnObject(mLastBrickY);
 			// Every 15th single platform carries a coin instead of the spawner's food or power-up.
 			if (mBricksCount % 15 == 0) {
 				addMoneyToBrick(platform.gameObject);
 			} else {
-				switch (val) {
+				switch (spawnType) {
 				case ESpawnType.ST_FOOD_GOOD_LVL1:
 				case ESpawnType.ST_FOOD_GOOD_LVL2:
 				case ESpawnType.ST_FOOD_GOOD_LVL3:
 				case ESpawnType.ST_FOOD_GOOD_LVL4:
 					// Food types are laid out in order, so level N maps to FO_APPLE + N − 1; the
 					// bad foods follow the same rule from FO_BISCUIT.
-					addFoodToBrick(platform.gameObject, PickupablesFactory.FO_APPLE + ((int)(val - ESpawnType.ST_FOOD_GOOD_LVL1)));
+					addFoodToBrick(platform.gameObject, PickupablesFactory.FO_APPLE + ((int)(spawnType - ESpawnType.ST_FOOD_GOOD_LVL1)));
 					break;
 				case ESpawnType.ST_FOOD_BAD_LVL1:
 				case ESpawnType.ST_FOOD_BAD_LVL2:
 				case ESpawnType.ST_FOOD_BAD_LVL3:
 				case ESpawnType.ST_FOOD_BAD_LVL4:
-					addFoodToBrick(platform.gameObject, PickupablesFactory.FO_BISCUIT + ((int)(val - ESpawnType.ST_FOOD_BAD_LVL1)));
+					addFoodToBrick(platform.gameObject, PickupablesFactory.FO_BISCUIT + ((int)(spawnType - ESpawnType.ST_FOOD_BAD_LVL1)));
 					break;
 				default:
-					if (val == ESpawnType.ST_POWERUP_WINGS) {
+					if (spawnType == ESpawnType.ST_POWERUP_WINGS) {
 						addBonusToBrick(platform.gameObject, PickupablesFactory.PO_WINGS);
-					} else if (val == ESpawnType.ST_POWERUP_SPRING) {
+					} else if (spawnType == ESpawnType.ST_POWERUP_SPRING) {
 						addBonusToBrick(platform.gameObject, PickupablesFactory.PO_SPRING);
-					} else if (val == ESpawnType.ST_POWERUP_SHIELD) {
+					} else if (spawnType == ESpawnType.ST_POWERUP_SHIELD) {
 						addBonusToBrick(platform.gameObject, PickupablesFactory.PO_SHIELD);
-					} else if (val == ESpawnType.ST_POWERUP_ROCKET) {
+					} else if (spawnType == ESpawnType.ST_POWERUP_ROCKET) {
 						addBonusToBrick(platform.gameObject, PickupablesFactory.PO_ROCKET);
-					} else if (val == ESpawnType.ST_POWERUP_PROPELLER) {
+					} else if (spawnType == ESpawnType.ST_POWERUP_PROPELLER) {
 						addBonusToBrick(platform.gameObject, PickupablesFactory.PO_PROPELLER);
-					} else if (val == ESpawnType.ST_POWERUP_LIFE) {
+					} else if (spawnType == ESpawnType.ST_POWERUP_LIFE) {
 						addBonusToBrick(platform.gameObject, PickupablesFactory.PO_LIFE);
-					} else if (val == ESpawnType.ST_POWERUP_CHILI) {
+					} else if (spawnType == ESpawnType.ST_POWERUP_CHILI) {
 						addBonusToBrick(platform.gameObject, PickupablesFactory.PO_CHILI);
 					}
 					break;
@@ -223,17 +223,17 @@ using Boo.Lang;
 			// Monsters and stones are decided separately, so a coin platform can still get a
 			// monster.
 			if (spawningMonstersEnabled) {
-				if (val == ESpawnType.ST_MONSTER_SIT) {
+				if (spawnType == ESpawnType.ST_MONSTER_SIT) {
 					addMonsterToBrick(platform.gameObject);
 					if (mLastEnemySoundPlayed == 0) {
 						mLastEnemySoundPlayed = 2;
 					}
-				} else if (val == ESpawnType.ST_MONSTER_FLY) {
+				} else if (spawnType == ESpawnType.ST_MONSTER_FLY) {
 					addFlyingMonster(platform.gameObject);
 					if (mLastEnemySoundPlayed == 0) {
 						mLastEnemySoundPlayed = 2;
 					}
-				} else if (val == ESpawnType.ST_FALLING_STONE) {
+				} else if (spawnType == ESpawnType.ST_FALLING_STONE) {
 					// Stones fall at a random x across the screen width, starting half a screen
 					// height up.
 					StartCoroutine_Auto(addFallingStone(new Vector2(UnityEngine.Random.Range(-(Config.screenWidth) / 2, (Config.screenWidth) / 2), (Config.screenHeight) / 2)));
@@ -331,12 +331,11 @@ using Boo.Lang;
 	/// the first set. mPredefBricksHeights needs at least three entries.
 	/// </summary>
 	public virtual GameObject[] getCurrentPredefArray ( float _height  ){
-		float height = _height;
-		if (height == mPredefBricksHeights[0]) {
+		if (_height == mPredefBricksHeights[0]) {
 			return mPredefBricks1;
-		} else if (height == mPredefBricksHeights[1]) {
+		} else if (_height == mPredefBricksHeights[1]) {
 			return mPredefBricks2;
-		} else if (height == mPredefBricksHeights[2]) {
+		} else if (_height == mPredefBricksHeights[2]) {
 			return mPredefBricks3;
 		} else {
 			return mPredefBricks1;
