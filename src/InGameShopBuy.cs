@@ -79,10 +79,8 @@ public class InGameShopBuy : MonoBehaviour
 	public void UpdateLevel()
 	{
 		var level = SaveManager.GetInt(upgradeKey, 0);
-		float f1 = level;
-		float f2 = upgradeLevels;
 		// The bar fills in proportion to level, e.g. level 4 of 10 gives 40% of the full width.
-		fillBar.width = fillBarMaxWidth * f1 / f2 ;
+		fillBar.width = fillBarMaxWidth * level / upgradeLevels;
 		
 		if (level >= upgradeLevels)
 			gameObject.SetActiveRecursively(false);
@@ -114,13 +112,13 @@ public class InGameShopBuy : MonoBehaviour
 			
 			// The all-upgrades mission needs exactly level 10 on all seven keys, regardless of
 			// upgradeLevels.
-			if (SaveManager.GetInt(SaveManager.KEY_UPGRADE_ROCKETS, 0) == 10 &&
-				SaveManager.GetInt(SaveManager.KEY_UPGRADE_SPRING, 0) == 10 &&
-				SaveManager.GetInt(SaveManager.KEY_UPGRADE_PROPELLER, 0) == 10 &&
-				SaveManager.GetInt(SaveManager.KEY_UPGRADE_WINGS, 0) == 10 &&
-				SaveManager.GetInt(SaveManager.KEY_UPGRADE_SHIELD, 0) == 10 &&
-				SaveManager.GetInt(SaveManager.KEY_UPGRADE_CHILI, 0) == 10 &&
-				SaveManager.GetInt(SaveManager.KEY_UPGRADE_LIFE, 0) == 10)
+			if (SaveManager.GetInt(SaveManager.KEY_UPGRADE_ROCKETS, 0) == UpgradeShopBuy.MAX_LEVEL &&
+				SaveManager.GetInt(SaveManager.KEY_UPGRADE_SPRING, 0) == UpgradeShopBuy.MAX_LEVEL &&
+				SaveManager.GetInt(SaveManager.KEY_UPGRADE_PROPELLER, 0) == UpgradeShopBuy.MAX_LEVEL &&
+				SaveManager.GetInt(SaveManager.KEY_UPGRADE_WINGS, 0) == UpgradeShopBuy.MAX_LEVEL &&
+				SaveManager.GetInt(SaveManager.KEY_UPGRADE_SHIELD, 0) == UpgradeShopBuy.MAX_LEVEL &&
+				SaveManager.GetInt(SaveManager.KEY_UPGRADE_CHILI, 0) == UpgradeShopBuy.MAX_LEVEL &&
+				SaveManager.GetInt(SaveManager.KEY_UPGRADE_LIFE, 0) == UpgradeShopBuy.MAX_LEVEL)
 				GameplayManager.instance.CheckSingleMission("mission_allupgrades", 100);
 		}
 	}	

@@ -47,24 +47,24 @@ public class InGameShopMenu : MonoBehaviour
 		// list.
 		rowsCount = 0;
 		// Upgrades pass -1 as constant price and 10 levels, one level per purchase.
-		AddUpgradeRow(upgradesParent, SaveManager.KEY_UPGRADE_ROCKETS, "rocket upgrade", "better rocket jumps", "rocket", "rocket", "rocket", 10, 1, -1, InGameShopBuy.SHOP_TYPE_UPGRADE);
-		AddUpgradeRow(upgradesParent, SaveManager.KEY_UPGRADE_SPRING, "spring upgrade", "more power", "spring_plant", "spring_plastic", "spring_titan", 10, 1, -1, InGameShopBuy.SHOP_TYPE_UPGRADE);
-		AddUpgradeRow(upgradesParent, SaveManager.KEY_UPGRADE_PROPELLER, "propeller upgrade", "more power", "helmet_r1", "helmet_m1", "helmet_i1", 10, 1, -1, InGameShopBuy.SHOP_TYPE_UPGRADE);
-		AddUpgradeRow(upgradesParent, SaveManager.KEY_UPGRADE_WINGS, "wings upgrade", "longer duration", "wings0", "wings1", "wings2", 10, 1, -1, InGameShopBuy.SHOP_TYPE_UPGRADE);
-		AddUpgradeRow(upgradesParent, SaveManager.KEY_UPGRADE_SHIELD, "shield upgrade", "longer duration", "shield", "shield", "shield", 10, 1, -1, InGameShopBuy.SHOP_TYPE_UPGRADE);
-		AddUpgradeRow(upgradesParent, SaveManager.KEY_UPGRADE_CHILI, "chili upgrade", "longer duration", "chili", "chili", "chili", 10, 1, -1, InGameShopBuy.SHOP_TYPE_UPGRADE);
-		AddUpgradeRow(upgradesParent, SaveManager.KEY_UPGRADE_LIFE, "life upgrade", "more life", "life", "life", "life", 10, 1, -1, InGameShopBuy.SHOP_TYPE_UPGRADE);
+		AddUpgradeRow(upgradesParent, SaveManager.KEY_UPGRADE_ROCKETS, "rocket upgrade", "better rocket jumps", "rocket", "rocket", "rocket", UpgradeShopBuy.MAX_LEVEL, 1, -1, InGameShopBuy.SHOP_TYPE_UPGRADE);
+		AddUpgradeRow(upgradesParent, SaveManager.KEY_UPGRADE_SPRING, "spring upgrade", "more power", "spring_plant", "spring_plastic", "spring_titan", UpgradeShopBuy.MAX_LEVEL, 1, -1, InGameShopBuy.SHOP_TYPE_UPGRADE);
+		AddUpgradeRow(upgradesParent, SaveManager.KEY_UPGRADE_PROPELLER, "propeller upgrade", "more power", "helmet_r1", "helmet_m1", "helmet_i1", UpgradeShopBuy.MAX_LEVEL, 1, -1, InGameShopBuy.SHOP_TYPE_UPGRADE);
+		AddUpgradeRow(upgradesParent, SaveManager.KEY_UPGRADE_WINGS, "wings upgrade", "longer duration", "wings0", "wings1", "wings2", UpgradeShopBuy.MAX_LEVEL, 1, -1, InGameShopBuy.SHOP_TYPE_UPGRADE);
+		AddUpgradeRow(upgradesParent, SaveManager.KEY_UPGRADE_SHIELD, "shield upgrade", "longer duration", "shield", "shield", "shield", UpgradeShopBuy.MAX_LEVEL, 1, -1, InGameShopBuy.SHOP_TYPE_UPGRADE);
+		AddUpgradeRow(upgradesParent, SaveManager.KEY_UPGRADE_CHILI, "chili upgrade", "longer duration", "chili", "chili", "chili", UpgradeShopBuy.MAX_LEVEL, 1, -1, InGameShopBuy.SHOP_TYPE_UPGRADE);
+		AddUpgradeRow(upgradesParent, SaveManager.KEY_UPGRADE_LIFE, "life upgrade", "more life", "life", "life", "life", UpgradeShopBuy.MAX_LEVEL, 1, -1, InGameShopBuy.SHOP_TYPE_UPGRADE);
 		
 		// The all-upgrades mission is checked only with a gameplay manager present and every
 		// upgrade at level 10.
 		if(GameplayManager.instance && 
-			SaveManager.GetInt(SaveManager.KEY_UPGRADE_ROCKETS, 0) == 10 && 
-			SaveManager.GetInt(SaveManager.KEY_UPGRADE_SPRING, 0) == 10 && 
-			SaveManager.GetInt(SaveManager.KEY_UPGRADE_PROPELLER, 0) == 10 && 
-			SaveManager.GetInt(SaveManager.KEY_UPGRADE_WINGS, 0) == 10 && 
-			SaveManager.GetInt(SaveManager.KEY_UPGRADE_SHIELD, 0) == 10 && 
-			SaveManager.GetInt(SaveManager.KEY_UPGRADE_CHILI, 0) == 10 && 
-			SaveManager.GetInt(SaveManager.KEY_UPGRADE_LIFE, 0) == 10)
+			SaveManager.GetInt(SaveManager.KEY_UPGRADE_ROCKETS, 0) == UpgradeShopBuy.MAX_LEVEL && 
+			SaveManager.GetInt(SaveManager.KEY_UPGRADE_SPRING, 0) == UpgradeShopBuy.MAX_LEVEL && 
+			SaveManager.GetInt(SaveManager.KEY_UPGRADE_PROPELLER, 0) == UpgradeShopBuy.MAX_LEVEL && 
+			SaveManager.GetInt(SaveManager.KEY_UPGRADE_WINGS, 0) == UpgradeShopBuy.MAX_LEVEL && 
+			SaveManager.GetInt(SaveManager.KEY_UPGRADE_SHIELD, 0) == UpgradeShopBuy.MAX_LEVEL && 
+			SaveManager.GetInt(SaveManager.KEY_UPGRADE_CHILI, 0) == UpgradeShopBuy.MAX_LEVEL && 
+			SaveManager.GetInt(SaveManager.KEY_UPGRADE_LIFE, 0) == UpgradeShopBuy.MAX_LEVEL)
 								GameplayManager.instance.CheckSingleMission("mission_allupgrades", 100);
 	}
 	
@@ -75,7 +75,7 @@ public class InGameShopMenu : MonoBehaviour
 		var tagGameObjectArray = GameObject.FindGameObjectsWithTag("InGameShopItem");
 		for (var i = 0; i < tagGameObjectArray.Length; i++)
 						{
-				row = (GameObject) tagGameObjectArray[i];
+				row = tagGameObjectArray[i];
 				GameObject.Destroy(row);
 		}
 		rowsCount = 0;
