@@ -170,7 +170,7 @@ public class FacebookiOSManager : MonoBehaviour
 		}
 	}
 	
-	private static void GetCurrentUserComplete(string error, object obj)
+	private static void GetCurrentUserComplete(string error, object result)
 	{
 		if (error != null)
 		{
@@ -179,24 +179,24 @@ public class FacebookiOSManager : MonoBehaviour
 			return ;
 		}
 		
-		if (RuntimeServices.EqualityOperator(obj, null))
+		if (RuntimeServices.EqualityOperator(result, null))
 			return ;
 			
-		Hashtable staticHaystack = obj as Hashtable;
-		if (RuntimeServices.ToBool(staticHaystack["error"]))
+		Hashtable user = result as Hashtable;
+		if (RuntimeServices.ToBool(user["error"]))
 		{
-			Hashtable errorData = staticHaystack["error"] as Hashtable;
+			Hashtable errorData = user["error"] as Hashtable;
 			UnityEngine.Debug.Log("GetCurrentUserComplete error " + errorData["message"]);
 			Logout();
 			userData = "me error " + errorData["message"];
 			loginFailed = true;
 		}
 		
-		object id = staticHaystack["id"];
+		object id = user["id"];
 		if (RuntimeServices.ToBool(id))
 		{
-			userId = staticHaystack["id"].ToString();
-			userName = staticHaystack["name"].ToString();
+			userId = user["id"].ToString();
+			userName = user["name"].ToString();
 			userData = userId + " " + userName;
 			recievedUserData = true;
 			GetScoreForUser(new ScoresCallback(GetUserScoreComplete));
@@ -350,7 +350,7 @@ public class FacebookiOSManager : MonoBehaviour
 		instance.StartCoroutine(_ShowPublishStreamDialog(_message, _url, _urlName, _imageUrl));
 	}
 	
-	public static void PublishFeedComplete(string error, object obj)
+	public static void PublishFeedComplete(string error, object result)
 	{
 		if (error != null)
 		{
@@ -358,7 +358,7 @@ public class FacebookiOSManager : MonoBehaviour
 			return ;
 		}
 		
-		if (RuntimeServices.EqualityOperator(obj, null))
+		if (RuntimeServices.EqualityOperator(result, null))
 			return ;
 			
 		response = "PublishFeed ok";
@@ -389,7 +389,7 @@ public class FacebookiOSManager : MonoBehaviour
 			}
 		
 		var options = new Dictionary<string, string>();
-		options[("message")] = _message;
+		options["message"] = _message;
 		FacebookAndroid.showDialog("apprequests", options);
 	}
 	

@@ -334,19 +334,18 @@ public class HUD : MonoBehaviour
 	{
 		StartCoroutine(_showMissionBoard( _ainfo ));
 	}		
-	public IEnumerator AddFallingStoneIndicator(Vector2 _v2)
+	public IEnumerator AddFallingStoneIndicator(Vector2 _position)
 	{
-		var obj = (GameObject)Instantiate(mZnakPrefab);
-		var t = obj.transform;
+		var indicator = (GameObject)Instantiate(mZnakPrefab);
 		
-		t.parent = myTransform;
-		exScreenPosition sp = (exScreenPosition)obj.transform.GetComponent(typeof(exScreenPosition));
-		sp.x = _v2.x;
+		indicator.transform.parent = myTransform;
+		exScreenPosition sp = (exScreenPosition)indicator.transform.GetComponent(typeof(exScreenPosition));
+		sp.x = _position.x;
 		// Reset after parenting, since setting the parent can change the local scale.
-		obj.transform.localScale = Vector3.one;
+		indicator.transform.localScale = Vector3.one;
 		
 		yield return new WaitForSeconds(4f);
-		Destroy(obj);
+		Destroy(indicator);
 		yield return new WaitForSeconds(0.5f);
 	}
 	

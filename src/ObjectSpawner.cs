@@ -107,14 +107,14 @@ public class ObjectSpawner : MonoBehaviour {
 
         ESpawnType type = ESpawnType.ST_NONE;
 		
-		// k is the row stride, and it has to match the 18 ESpawnType values used below.
-		int k = 18;
+		// rowLength is the row stride, and it has to match the 18 ESpawnType values used below.
+		int rowLength = 18;
 		
         // The cumulative roll is over 0..100, e.g. with row 0 weights of 3 then 10, a roll of 5
         // falls in slot 7.
-        for (int j = 0; j < 18; ++j)
+        for (int j = 0; j < rowLength; ++j)
         {
-            accChance += spawnChances[k*level + j];
+            accChance += spawnChances[rowLength*level + j];
             if (random < accChance)
             {
                 type = (ESpawnType)j;
@@ -130,17 +130,17 @@ public class ObjectSpawner : MonoBehaviour {
     /// </summary>
     public virtual void doTest(float _height, int _count)
     {
-        int[] yks = new int[(int)ESpawnType.ST_NONE + 1];
+        int[] counts = new int[(int)ESpawnType.ST_NONE + 1];
 
         for (int i = 0; i < _count; ++i)
         {
             ESpawnType type = spawnObject(_height);
             // The index relies on ESpawnType having values 0..17 for the columns, then ST_NONE.
-            yks[(int)type]++;
+            counts[(int)type]++;
         }
 
-		for (int i = 0; i < yks.Length; ++i)
-            Debug.Log(i + ". count " + yks[i]);
+		for (int i = 0; i < counts.Length; ++i)
+            Debug.Log(i + ". count " + counts[i]);
     }
 
     /// <summary>

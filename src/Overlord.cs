@@ -116,7 +116,7 @@ public class Overlord : MonoBehaviour
 
             // The integer part of Random.value*10 is even or odd at random, giving either sign.
             mMoveSign = ((int)(Random.value * 10) % 2 != 0 ? 1 : -1);
-            Vector3 rCircle = monster.mVelocity * (float)mMoveSign;
+            Vector3 rCircle = monster.mVelocity * mMoveSign;
             rCircle = rCircle.normalized;
             rCircle *= mWanderDistance;
             rCircle += myTransform.position;
@@ -156,16 +156,14 @@ public class Overlord : MonoBehaviour
 
         if (mTarget.x > myTransform.position.x)
         {
-            float sc = -1;
             Vector3 v3 = myTransform.localScale;
-            v3.x = sc;
+            v3.x = -1;
             myTransform.localScale = v3;
         }
         else
         {
-            float sc = 1;
             Vector3 v3 = myTransform.localScale;
-            v3.x = sc;
+            v3.x = 1;
             myTransform.localScale = v3;
         }
     }

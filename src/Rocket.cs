@@ -59,14 +59,14 @@ public class Rocket : MonoBehaviour {
     
     public virtual void Update() {
         if (mIsMoving) {
-            var dir = mTarget - myTransform.localPosition;
-            dir.z = 0;
-            var dir2 = dir.normalized;
-            mDirection = dir2;
+            var toTarget = mTarget - myTransform.localPosition;
+            toTarget.z = 0;
+            var direction = toTarget.normalized;
+            mDirection = direction;
             
             // A negative dot product means the direction to the target flipped since last frame.
             // The rocket has overshot the target, so it explodes there.
-            if (!(Vector3.Dot(dir2, mLastDir) >= 0)) {
+            if (!(Vector3.Dot(direction, mLastDir) >= 0)) {
                 int rand_value = (int)(Random.value * 100 % 2);
                 MusicManager.instance.PlayClip(mRocketExplodeSounds[rand_value]);
                 mIsMoving = false;
@@ -76,8 +76,8 @@ public class Rocket : MonoBehaviour {
                 spriteColor.a = 0;
                 pRocketSprite.color = spriteColor;
                 smokePS.Stop();
-                ParticlesManager.instance.EmitParticles(ParticlesManager.instance.rocketExplosionPS, 15, (transform).position);
-                ParticlesManager.instance.EmitParticles(ParticlesManager.instance.rocketSparksPS, 15, (transform).position);
+                ParticlesManager.instance.EmitParticles(ParticlesManager.instance.rocketExplosionPS, 15, transform.position);
+                ParticlesManager.instance.EmitParticles(ParticlesManager.instance.rocketSparksPS, 15, transform.position);
                 GameObject[] monsters = GameObject.FindGameObjectsWithTag("Flying Enemy");
                 for (int j = 0; j < monsters.Length; j++) {
                     var diff = monsters[j].transform.position - myTransform.position;
@@ -103,18 +103,18 @@ public class Rocket : MonoBehaviour {
                     }
                 }
                 
-                var diff3 = GameplayManager.instance.jumper.transform.position - myTransform.position;
-                diff3.z = 0;
+                var toJumper = GameplayManager.instance.jumper.transform.position - myTransform.position;
+                toJumper.z = 0;
                 // The jumper is only launched while its rocket lock time is not positive.
-                if (!(diff3.magnitude >= 150) && !(GameplayManager.instance.jumper.getRocketLockTime() > 0)) {
+                if (!(toJumper.magnitude >= 150) && !(GameplayManager.instance.jumper.getRocketLockTime() > 0)) {
                     GameplayManager.instance.jumper.onRocketJump(myTransform);
                 }
             }
             else {
-                mVelocity = dir2 * ROCKET_SPEED_TARGETED;
+                mVelocity = direction * ROCKET_SPEED_TARGETED;
                 // EulerAngles takes radians. The negated atan2(x, y) gives 0 when the rocket
                 // points straight up.
-                myTransform.rotation = Quaternion.EulerAngles(0, 0, -Mathf.Atan2(dir2.x, dir2.y));
+                myTransform.rotation = Quaternion.EulerAngles(0, 0, -Mathf.Atan2(direction.x, direction.y));
             }
             
             myTransform.position = myTransform.position + mVelocity * Time.deltaTime;
@@ -127,7 +127,7 @@ public class Rocket : MonoBehaviour {
         mLastDir = mDirection;
         // Destruction waits until the stopped smoke has no particles left.
         if (!mIsMoving && smokePS.particleCount == 0)
-            Object.Destroy((gameObject));
+            Object.Destroy(gameObject);
     }
     
     public virtual void Main() {
