@@ -10,7 +10,7 @@ public class DisableOnPlatform : MonoBehaviour
 
     public bool disableWEB;
 
-    public new void Start()
+    public void Start()
     {
         this.Update();
     }
@@ -18,7 +18,7 @@ public class DisableOnPlatform : MonoBehaviour
     /// <summary>
     /// Only the Android flag is acted on. It is checked on enable, on start and every frame.
     /// </summary>
-    public new void OnEnable()
+    public void OnEnable()
     {
         if (this.disableAndroid)
         {

@@ -16,7 +16,7 @@ public class FadeInOut : MonoBehaviour
 
     public static FadeInOut instance;
 
-    public new void Awake()
+    public void Awake()
     {
         this.myTransform = base.transform;
         FadeInOut.instance = this;
@@ -24,7 +24,7 @@ public class FadeInOut : MonoBehaviour
         this.myTransform.renderer.enabled = false;
     }
 
-    public new void Start()
+    public void Start()
     {
         this.myTransform.rotation = Quaternion.Euler(270f, 0f, 0f);
         this.myTransform.renderer.enabled = false;

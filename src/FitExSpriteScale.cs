@@ -12,7 +12,7 @@ public class FitExSpriteScale : MonoBehaviour
 
     public Vector2 fitToSize;
 
-    public new void Start()
+    public void Start()
     {
         exSprite sprite = (exSprite)base.transform.GetComponent(typeof(exSprite));
         float targetWidth = Config.screenWidth;

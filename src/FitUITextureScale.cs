@@ -13,7 +13,7 @@ public class FitUITextureScale : MonoBehaviour
 
     public Vector2 customOriginalSize;
 
-    public new void Start()
+    public void Start()
     {
         UITexture texture = (UITexture)base.transform.GetComponent(typeof(UITexture));
         float targetWidth = Config.screenWidth;

@@ -19,7 +19,7 @@ public class GameStateManager : MonoBehaviour
 
     public static GameStateManager instance;
 
-    public new void Start()
+    public void Start()
     {
         GameStateManager.instance = this;
         // LoadProgress writes into levels, so Start must have run before SetProfileUid.

@@ -47,7 +47,7 @@ public class HiscoresTable : MonoBehaviour
     /// <summary>
     /// Opens on all-time world scores, page 0.
     /// </summary>
-    public new void Start()
+    public void Start()
     {
         AdUnionInstance.instance.HideBanner();
         FadeInOut.instance.FadeOut(0.5f);
