@@ -76,8 +76,8 @@ public class Ameba : MonoBehaviour
         rCircle += myTransform.position;
 
         Vector3 rOffset = new Vector3(
-                            mWanderRadius * (float)Mathf.Sin(mWanderTheta),
-                            mWanderRadius * (float)Mathf.Cos(mWanderTheta),
+                            mWanderRadius * Mathf.Sin(mWanderTheta),
+                            mWanderRadius * Mathf.Cos(mWanderTheta),
                             0);
 
         Vector3 targetForce = rCircle + rOffset;

@@ -116,10 +116,10 @@ public class BackgroundSpawner : MonoBehaviour {
 	public virtual void ArrangeBgObjects() {
 		// The z value equals the list index, so the first (lowest) element gets z 0 and each later
 		// one sits one unit further back.
-		int y = 0;
+		int z = 0;
 		foreach (Transform t in bgArray) {
 			Vector3 position = t.localPosition;
-			position.z = y++;
+			position.z = z++;
 			t.localPosition = position;
 		}
 	}

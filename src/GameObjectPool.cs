@@ -23,9 +23,9 @@ public class GameObjectPool {
 		
 		this.prefab = prefab;
 		// This zeroes the z of the prefab asset itself, not only of its copies.
-		Vector3 bgPosition = this.prefab.transform.position;
-		bgPosition.z = 0;
-		this.prefab.transform.position = bgPosition;
+		Vector3 prefabPosition = this.prefab.transform.position;
+		prefabPosition.z = 0;
+		this.prefab.transform.position = prefabPosition;
 		
 		if (initialCapacity > 0) {
 			available = new Stack(initialCapacity);

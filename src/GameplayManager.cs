@@ -52,40 +52,40 @@ public class GameplayManager : MonoBehaviour
 	 
 	    // Only objects that have the matching component are returned to the spawner or the pickup
 	    // factory; other tagged objects and enemies are destroyed directly.
-	    GameObject[] platforms = GameObject.FindGameObjectsWithTag("Platform") ;
-        foreach (GameObject curPlatform in platforms) {
-            if (curPlatform.GetComponent(typeof(Platform))) {
+	    GameObject[] taggedObjects = GameObject.FindGameObjectsWithTag("Platform") ;
+        foreach (GameObject taggedObject in taggedObjects) {
+            if (taggedObject.GetComponent(typeof(Platform))) {
             	Debug.Log("destroy platform");
-				PlatformSpawner.instance.DestroyPlatform(curPlatform);                
+				PlatformSpawner.instance.DestroyPlatform(taggedObject);                
             }
         }
 
-	    platforms = GameObject.FindGameObjectsWithTag("Pickupable");
-        foreach (GameObject curPlatform in platforms) {
-            if (curPlatform.GetComponent(typeof(PickupableFood))) {
-				PickupablesFactory.instance.DestroyPickup(curPlatform);                
+	    taggedObjects = GameObject.FindGameObjectsWithTag("Pickupable");
+        foreach (GameObject taggedObject in taggedObjects) {
+            if (taggedObject.GetComponent(typeof(PickupableFood))) {
+				PickupablesFactory.instance.DestroyPickup(taggedObject);                
             }
         }
         
 	    // Destroy tutorial texts
-	    platforms = GameObject.FindGameObjectsWithTag("TutText");
-        foreach (GameObject curPlatform in platforms) {
-            Destroy(curPlatform);
+	    taggedObjects = GameObject.FindGameObjectsWithTag("TutText");
+        foreach (GameObject taggedObject in taggedObjects) {
+            Destroy(taggedObject);
         }
         
         // Destroy ememies
-        platforms = GameObject.FindGameObjectsWithTag("Standing Enemy");
-        foreach (GameObject curPlatform in platforms) {
-            Destroy(curPlatform);
+        taggedObjects = GameObject.FindGameObjectsWithTag("Standing Enemy");
+        foreach (GameObject taggedObject in taggedObjects) {
+            Destroy(taggedObject);
         } 
-        platforms = GameObject.FindGameObjectsWithTag("Flying Enemy");
-        foreach (GameObject curPlatform in platforms) {
-            Destroy(curPlatform);
+        taggedObjects = GameObject.FindGameObjectsWithTag("Flying Enemy");
+        foreach (GameObject taggedObject in taggedObjects) {
+            Destroy(taggedObject);
         }        
         // Destroy backgrounds        
-        platforms = GameObject.FindGameObjectsWithTag("DynamicBackground");
-        foreach (GameObject curPlatform in platforms) {
-            Destroy(curPlatform);
+        taggedObjects = GameObject.FindGameObjectsWithTag("DynamicBackground");
+        foreach (GameObject taggedObject in taggedObjects) {
+            Destroy(taggedObject);
         }     
         
 		cameraFollow.Reset();
@@ -200,14 +200,14 @@ public class GameplayManager : MonoBehaviour
 
 					// After parenting under rocketParent, scale and local z are set again so the
 					// rocket draws at unit size on the same plane as its parent.
-					Transform tr = (Transform)GameObject.Instantiate(rocketPrefab, rocketPos, Quaternion.identity);
+					Transform rocket = (Transform)GameObject.Instantiate(rocketPrefab, rocketPos, Quaternion.identity);
 					 
-					tr.parent = rocketParent;
-					tr.localScale = Vector3.one;
-					Vector3 localPos = tr.localPosition;
+					rocket.parent = rocketParent;
+					rocket.localScale = Vector3.one;
+					Vector3 localPos = rocket.localPosition;
 					localPos.z = 0;
-					tr.localPosition = localPos;
-					((Rocket)tr.gameObject.GetComponent(typeof(Rocket))).FireAtTarget(clickPos);
+					rocket.localPosition = localPos;
+					((Rocket)rocket.gameObject.GetComponent(typeof(Rocket))).FireAtTarget(clickPos);
 				}
 			}
 		}        
@@ -221,9 +221,9 @@ public class GameplayManager : MonoBehaviour
 			
 			deadJumper.gameObject.SetActiveRecursively(true);
 			deadJumper.Reset();
-			Vector3 RIPPosition = startPad.GetRIPPosition();
+			Vector3 ripPosition = startPad.GetRIPPosition();
 			
-			deadJumper.SetGhostPosition(RIPPosition);
+			deadJumper.SetGhostPosition(ripPosition);
 			
 			StartCoroutine(ShowGameOverBoards());
 			

@@ -256,11 +256,9 @@ public class Jumper : MonoBehaviour
 	public bool collisionWithBrick(Transform _brick)
 	{
 		Vector3 currentPosition=displayObject.position;
-		Vector3 prevPos=prevPosition;
-		
 		// Landing is tested only while the display object has not moved up since the last frame,
 		// so the jumper passes up through bricks from below.
-		if(prevPos.y >= currentPosition.y)
+		if(prevPosition.y >= currentPosition.y)
 		{
 			BoxCollider box=(BoxCollider)_brick.GetComponent<Collider>();
 
@@ -273,7 +271,7 @@ public class Jumper : MonoBehaviour
 			// no part, so a jumper overlapping only the edge of a brick falls past it.
 			if(minX <= currentPosition.x && maxX >= currentPosition.x)
 			{		
-				float distanceOld=prevPos.y - box.bounds.center.y;
+				float distanceOld=prevPosition.y - box.bounds.center.y;
 				float distanceNew=currentPosition.y - (box.bounds.center.y + box.bounds.extents.y);
 				
 				// This counts as a landing when last frame's position was at or above the brick's
@@ -935,7 +933,7 @@ public class Jumper : MonoBehaviour
 
 	public virtual void stepOnBrick(Transform _brick)
 	{
-		Platform _platform=(Platform)_brick.GetComponent(typeof(Platform));
+		Platform platform=(Platform)_brick.GetComponent(typeof(Platform));
 			
 		// Landing speed is converted into jump speed per fat state and then clamped between min
 		// and max multiples of JUMP_SPEED. A spring always uses the max. Illness scales the result
@@ -961,13 +959,12 @@ public class Jumper : MonoBehaviour
 		// speed to zero but start no second jump.
 		if(!mJumpStarted)
 		{
-			Vector3 jumpSpeed;
-			jumpSpeed = Vector3.zero;
+			Vector3 jumpSpeed = Vector3.zero;
 			
 			float angle = 0;
 			
-			if(_platform)
-				angle=_platform.getCollisionAngle() * 1.5f;
+			if(platform)
+				angle=platform.getCollisionAngle() * 1.5f;
 			
 			if(angle != 0)
 			{
@@ -999,8 +996,8 @@ public class Jumper : MonoBehaviour
 				StartCoroutine( jump(jumpSpeed));
 		
 			// The brick is notified only when a jump actually started from it.
-			if(_platform)
-				_platform.breakBrick();
+			if(platform)
+				platform.breakBrick();
 		}
 	}
 	
@@ -1170,8 +1167,7 @@ public class Jumper : MonoBehaviour
 	{
 		MusicManager.instance.PlayClip(mChiliPowerupSound);
 		
-		float chilitime = chiliUpgrade[upgradeLevelChili];
-		setCurrentFaceState(FACE_CHILI, chilitime);
+		setCurrentFaceState(FACE_CHILI, chiliUpgrade[upgradeLevelChili]);
 		pChiliGlow.gameObject.SetActiveRecursively(true);
 		
 		
@@ -1288,8 +1284,7 @@ public class Jumper : MonoBehaviour
 	
 	public virtual IEnumerator _bloodlust()
 	{
-		float chilitime = chiliUpgrade[upgradeLevelChili];
-		mBloodlustTime = chilitime;
+		mBloodlustTime = chiliUpgrade[upgradeLevelChili];
 		yield return new WaitForSeconds(mBloodlustTime);
 		
 		// Chili pickups stack through the counter the same way. Only when the last one expires do
@@ -1695,9 +1690,9 @@ public class Jumper : MonoBehaviour
 			Transform newTransform = (Transform)UnityEngine.Object.Instantiate(floatingSpritePrefab, Vector3.zero, Quaternion.identity);
 			newTransform.parent = myTransform.parent;
 			
-			exSprite score = (exSprite)newTransform.GetComponent(typeof(exSprite));
-			score.SetSprite(score.atlas, score.atlas.GetIndexByName(_frameName), false);
-			newTransform.position = _pos + new Vector3(0, score.height, 0);
+			exSprite sign = (exSprite)newTransform.GetComponent(typeof(exSprite));
+			sign.SetSprite(sign.atlas, sign.atlas.GetIndexByName(_frameName), false);
+			newTransform.position = _pos + new Vector3(0, sign.height, 0);
 			
 			// Floating signs take the HUD score's depth, so they draw at the same layer as the
 			// score.
@@ -1712,10 +1707,10 @@ public class Jumper : MonoBehaviour
 			Transform newTransform = (Transform)UnityEngine.Object.Instantiate(floatingFontPrefab, Vector3.zero, Quaternion.identity);
 			newTransform.parent = myTransform.parent;
 			
-			exSpriteFont score = (exSpriteFont)newTransform.GetComponent(typeof(exSpriteFont));
-			score.text = _text;
-			score.topColor = _color;
-			score.botColor = _color;
+			exSpriteFont sign = (exSpriteFont)newTransform.GetComponent(typeof(exSpriteFont));
+			sign.text = _text;
+			sign.topColor = _color;
+			sign.botColor = _color;
 			
 			newTransform.position = _pos + new Vector3(0, 40, 0);
 			

@@ -53,12 +53,13 @@ public class PickupableCoin : MonoBehaviour
         Object.Destroy(ps.gameObject, 2.0f);
 
         // The bonus is one coin per 10000 score, capped at 5, e.g. a score of 23000 gives 2.
-        int k = _jumper.GetCurrentScore() / 10000;
-        if (k > 5)
-            k = 5;
+        int scoreBonus = _jumper.GetCurrentScore() / 10000;
+        if (scoreBonus > 5)
+            scoreBonus = 5;
 
-        // The payout is k plus 1..5, e.g. a roll of 37 gives 37%5 = 2, so 2+2+1 = 5 for k = 2.
-        int money = k + (int)(Random.value * 100) % 5 + 1;
+        // The payout is scoreBonus plus 1..5, e.g. a roll of 37 gives 37%5 = 2, so 2+2+1 = 5 for
+        // scoreBonus = 2.
+        int money = scoreBonus + (int)(Random.value * 100) % 5 + 1;
 
         _jumper.catchMoney(money);
         _jumper.showFloatingSign

@@ -82,9 +82,9 @@ public class ScoreManager : MonoBehaviour
     /// Sorts by descending score; subtraction can overflow when the scores have opposite signs and
     /// are very large.
     /// </summary>
-    static int ScoreComparer(ScoreInfo leftMost, ScoreInfo rightMost)
+    static int ScoreComparer(ScoreInfo left, ScoreInfo right)
     {
-        return (rightMost.score - leftMost.score);
+        return (right.score - left.score);
     }
 
     static void LoadLocalScores()
