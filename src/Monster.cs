@@ -158,8 +158,8 @@ public class Monster : MonoBehaviour
         SaveManager.SetInt(key, killsLevelCount);
 
         // Save overall monster stats
-        string key2 = SaveManager.KEY_MONSTER_TOTAL_STAT;
-        SaveManager.SetInt(key2, SaveManager.GetInt(key2, 0) + 1);
+        string totalKey = SaveManager.KEY_MONSTER_TOTAL_STAT;
+        SaveManager.SetInt(totalKey, SaveManager.GetInt(totalKey, 0) + 1);
 
         // Random.Range with ints excludes the upper bound, so i stays within the array, but an
         // empty array throws here.
